@@ -1,0 +1,17 @@
+using GloveInputLib;
+
+namespace HandDriverWPF.Events
+{
+    /// <summary>
+    /// Carries one InputData value, set once at construction.
+    /// </summary>
+    public class GloveInputLinkEventArgs
+    {
+        public GloveInputLinkEventArgs(InputData data)
+        {
+            Status = data;
+        }
+
+        public InputData Status { get; }
+    }
+}
