@@ -446,6 +446,8 @@ namespace HandDriverWPF
                             calib_button.Visibility = Visibility.Visible;
                             // The VR icon changes only while both gloves are working. In other
                             // states it keeps whatever it showed last.
+                            // Each tick links the gloves to the SteamVR driver again until both are up.
+                            _CalibrationManager.ConnectGloveInputLink();
                             if (_CalibrationManager.GetGloveInputLinkStatus())
                             {
                                 image_vr.Source = png_vr_on;

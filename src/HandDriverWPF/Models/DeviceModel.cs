@@ -6,10 +6,8 @@ using Microsoft.Extensions.Logging;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using System.Windows.Media.Media3D;
 using Timer = System.Timers.Timer;
 using HandDriverWPF.Events;
-using TouchSocket.Sockets;
 using HandDriverWPF.Services;
 
 namespace HandDriverWPF.Models
