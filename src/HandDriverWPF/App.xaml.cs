@@ -31,7 +31,6 @@ namespace HandDriverWPF
         private readonly IHost _host;
         private readonly ILogger<App> _logger;
         private Mutex mutex;
-        private bool _contentLoaded;
 
         public App()
         {
@@ -254,33 +253,6 @@ namespace HandDriverWPF
         private void LogUnhandledException(Exception e, string @event)
         {
             _logger.LogError(e, "Unhandled exception occured: " + @event);
-        }
-
-        /// <summary>
-        ///     InitializeComponent
-        /// </summary>
-        [GeneratedCode("PresentationBuildTasks", "9.0.3.0")]
-        [DebuggerNonUserCode]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded) return;
-
-            _contentLoaded = true;
-            var resourceLocater = new Uri("/VelbeDor;component/app.xaml", UriKind.Relative);
-            LoadComponent(this, resourceLocater);
-        }
-
-        /// <summary>
-        ///     Application Entry Point.
-        /// </summary>
-        [STAThread]
-        [DebuggerNonUserCode]
-        [GeneratedCode("PresentationBuildTasks", "9.0.3.0")]
-        public static void Main()
-        {
-            var app = new App();
-            app.InitializeComponent();
-            app.Run();
         }
     }
 }

@@ -25,6 +25,8 @@ using System.Windows.Forms;
 using HandDriverWPF.Views.Controller;
 using MessageBox = System.Windows.MessageBox;
 using Image = System.Windows.Controls.Image;
+using MenuItem = System.Windows.Controls.MenuItem;
+using ContextMenu = System.Windows.Controls.ContextMenu;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using AutoUpdaterDotNET;
@@ -96,7 +98,7 @@ namespace HandDriverWPF
             notifyIcon = new NotifyIcon();
             notifyIcon.Text = "VelbeDor";
             // The tray icon is taken from this executable's own icon.
-            notifyIcon.Icon = Icon.ExtractAssociatedIcon(System.Windows.Forms.Application.ExecutablePath);
+            notifyIcon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(System.Windows.Forms.Application.ExecutablePath);
             notifyIcon.Visible = true;
 
             var menuStrip = new ContextMenuStrip();
@@ -160,11 +162,13 @@ namespace HandDriverWPF
             _timer = new(10);
             _timer.Elapsed += (_, _) =>
             {
-                if (_CalibrationManager.GetPowerKeyOn() && calib_button.Visibility == Visibility.Visible)
+                if (_CalibrationManager.GetPowerKeyOn())
                 {
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
                     {
-                        this.Calibated();
+                        // The button belongs to the UI thread, so it is read here, not on the timer's.
+                        if (calib_button.Visibility == Visibility.Visible)
+                            this.Calibated();
                     }));
                 }
             };

@@ -3,8 +3,6 @@ using HandDriverWPF.Services;
 using HandDriverWPF.Setting;
 using HandDriverWPF.Views.Controller;
 using HandDriverWPF.Views.HandWindow;
-using HandDriverWPF.Views.Query;
-using HandDriverWPF.Views.Setting;
 using Microsoft.Extensions.DependencyInjection;
 using VelbeDor.Views.Query;
 using VelbeDor.Views.Setting;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using HandDriverWPF.Models;
-using HandDriverWPF.Models.Models;
 using HandDriverWPF.Services;
 using Microsoft.Extensions.Logging;
 using Image = System.Windows.Controls.Image;

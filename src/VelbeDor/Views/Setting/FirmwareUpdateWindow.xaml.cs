@@ -16,7 +16,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Controls;
-using VelbeDor.Common.Globals;
 using TouchSocket.Core;
 
 namespace VelbeDor.Views.Setting

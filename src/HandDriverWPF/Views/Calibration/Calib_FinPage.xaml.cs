@@ -25,13 +25,13 @@ namespace HandDriverWPF.Calibration
             switch (OSCManager.LanguageIndex)
             {
                 case "0":
-                    _mediaPlayer.Open(new Uri("pack://application:,,,/Media/Calib_Fin_zh.mp3"));
+                    _mediaPlayer.Open(new Uri(System.AppDomain.CurrentDomain.BaseDirectory + "Media/Calib_Fin_zh.mp3"));
                     break;
                 case "1":
-                    _mediaPlayer.Open(new Uri("pack://application:,,,/Media/Calib_Fin_en.mp3"));
+                    _mediaPlayer.Open(new Uri(System.AppDomain.CurrentDomain.BaseDirectory + "Media/Calib_Fin_en.mp3"));
                     break;
                 case "2":
-                    _mediaPlayer.Open(new Uri("pack://application:,,,/Media/Calib_Fin_jp.mp3"));
+                    _mediaPlayer.Open(new Uri(System.AppDomain.CurrentDomain.BaseDirectory + "Media/Calib_Fin_jp.mp3"));
                     break;
             }
             _mediaPlayer.Play();
