@@ -25,7 +25,10 @@ namespace HandDriverWPF.Models
     ///
     /// Calibration follows the status that CalibrationManager passes in: 0 takes the zero pose
     /// (offset = mean of the frames since the status became 0), 1 takes the range (min and max
-    /// of the frames since it became 1), above 2 is normal work; anything else only reads.
+    /// of the frames since it became 1), above 2 is normal work; anything else only reads. Until
+    /// then the offsets are 0 and each range 0..900. The runtime values are each channel's bend
+    /// between its min (0) and max (1): the index's two give the trigger, the middle, ring and
+    /// pinky's the grab, the thumb's two bends the trackpad touch, each engaged within its band.
     /// </summary>
     public class CalibrationDataModel
     {
