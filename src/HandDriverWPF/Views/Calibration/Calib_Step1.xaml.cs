@@ -9,7 +9,8 @@ namespace HandDriverWPF.Calibration
     /// The hand calibration: first the zero pose (calibration status 0: hands flat, fingers
     /// together), then the range (status 1: fists and open hands in turn). It ends with status -2,
     /// so the main window's next scan puts the gloves to work once both wait, and shows
-    /// Calib_FinPage.
+    /// Calib_FinPage. Leaving the page before its end (Back, or closing the window) ends the
+    /// capture the same way.
     /// </summary>
     public partial class Calib_Step1 : Page
     {
@@ -18,16 +19,18 @@ namespace HandDriverWPF.Calibration
         private readonly DispatcherTimer _timer = new() { Interval = TimeSpan.FromMilliseconds(100) };
         private DateTime _phaseStart;
         private bool _inRange;
+        private Services.CalibrationManager _manager;
 
         public Calib_Step1()
         {
             InitializeComponent();
             _timer.Tick += OnTick;
             Loaded += (_, _) => StartPhase(0);
-            Unloaded += (_, _) => _timer.Stop();
+            Unloaded += (_, _) => { if (_timer.IsEnabled) Manager.SetCalibrationStatus(-2); _timer.Stop(); };
         }
 
-        private Services.CalibrationManager Manager => ((CalibrationWindow)Window.GetWindow(this))._CalibrationManager;
+        // Kept from the first use: once the window has closed, Window.GetWindow(this) may be null.
+        private Services.CalibrationManager Manager => _manager ??= ((CalibrationWindow)Window.GetWindow(this))._CalibrationManager;
 
         private void StartPhase(int status)
         {

@@ -55,6 +55,10 @@ namespace VelbeDor.Views.Controller
             bool isStart = sender == StartThumb;
             // The change is measured from where the handle sits, so this is the pointer's step.
             int step = (int)Math.Round(((isStart ? _startValue : _endValue) * StepWidth + e.HorizontalChange) / StepWidth);
+            // Where the handles meet only the top one can be grabbed: it becomes the start when
+            // dragged down and the end when dragged up, so that the pair can always part again.
+            if (_startValue == _endValue && step != _startValue && (step < _startValue) != isStart)
+                (StartThumb, EndThumb, isStart) = (EndThumb, StartThumb, !isStart);
             if (isStart && Math.Clamp(step, 0, _endValue) != _startValue)
             {
                 _startValue = Math.Clamp(step, 0, _endValue);
