@@ -143,7 +143,8 @@ namespace HandDriverWPF
                 AppDomain.CurrentDomain.UnhandledException += (s, z) =>
                 {
                     LogUnhandledException(z.ExceptionObject as Exception, "AppDomain.CurrentDomain.UnhandledException");
-                    MainWindow?.Close();
+                    // The exception may come from any thread; the window is closed on its own UI thread.
+                    Dispatcher.Invoke(() => MainWindow?.Close());
                 };
 
                 Dispatcher.UnhandledException += (s, @as) =>
@@ -171,7 +172,8 @@ namespace HandDriverWPF
                 startInfo.FileName = System.Windows.Forms.Application.ExecutablePath;
                 startInfo.Verb = "runas";
                 if (e.Args.Length > 0) startInfo.Arguments = e.Args[0];
-                Process.Start(startInfo);
+                // Declining the elevation prompt throws; the program then just exits.
+                try { Process.Start(startInfo); } catch (System.ComponentModel.Win32Exception) { }
                 Current.Shutdown();
             }
         }

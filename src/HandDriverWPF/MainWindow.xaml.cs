@@ -640,7 +640,8 @@ namespace HandDriverWPF
         private void MenuHandView_Click(object sender, RoutedEventArgs e)
         {
             // With no container yet, the click creates one and starts the hand view. A failed
-            // start collapses the pane again and leaves the saved setting untouched.
+            // start drops the container, collapses the pane again and leaves the saved setting
+            // untouched, so the next click tries again.
             if (container == null)
             {
                 container = new AppContainer(this.host);
@@ -650,6 +651,7 @@ namespace HandDriverWPF
                     bool process = container.StartAndEmbedProcess(unityProcessPath, true);
                     if (!process)
                     {
+                        container = null;
                         Container.Visibility = Visibility.Collapsed;
                     }
                     else
@@ -788,8 +790,8 @@ namespace HandDriverWPF
         private void CalibButton_Click(object sender, RoutedEventArgs e)
         {
             // A closed WPF window cannot be shown again, so a fresh CalibrationWindow is built
-            // unless the current one is active. An open window that lacks focus is also replaced.
-            if (!_CalibrationWindow.IsActive)
+            // unless the current one is still shown; an open window that lacks focus is reused.
+            if (!_CalibrationWindow.IsVisible)
             {
                 _CalibrationWindow = new CalibrationWindow(_CalibrationManager);
             }
@@ -808,7 +810,7 @@ namespace HandDriverWPF
                 return;
             }
             isCalibrated = true;
-            if (!_CalibrationWindow.IsActive)
+            if (!_CalibrationWindow.IsVisible)
             {
                 _CalibrationWindow = new CalibrationWindow(_CalibrationManager);
             }

@@ -76,7 +76,7 @@ namespace HandDriverWPF.Models
             set
             {
                 _batteryType = value;
-                OnPropertyChanged(new(nameof(_batteryType)));
+                OnPropertyChanged(new(nameof(BatteryType)));
             }
         }
 
@@ -207,17 +207,18 @@ namespace HandDriverWPF.Models
                 if (!serialPort.IsOpen)
                 {
                     _handConnectStatus = HandConnectStatus.HandDisconnected;
+                    return;
                 }
 
-                int read_len = serialPort.BytesToRead;
-                byte[] read_buff = new byte[read_len];
-
-                serialPort!.Read(read_buff, 0, read_len);
-
-                // Timer ticks can overlap; the lock keeps frame assembly and decoding on one
-                // thread at a time.
+                // Timer ticks can overlap; the lock keeps reading, frame assembly and decoding on
+                // one thread at a time, so bytes are assembled in the order they were read.
                 lock (one_buff)
                 {
+                    int read_len = serialPort.BytesToRead;
+                    byte[] read_buff = new byte[read_len];
+
+                    serialPort!.Read(read_buff, 0, read_len);
+
                     // Frame layout: AA 55, address, command, data type, length, then length
                     // payload bytes and a checksum, so length + 7 bytes in all. With length 4 the
                     // frame completes at index 10.

@@ -82,12 +82,12 @@ namespace HandDriverWPF.Services
                             _logger.LogDebug($"scanned device {di}");
                         }
 
-                        // for each know device, we check it still exists
-                        foreach (var dev in _devices)
+                        // for each know device, with or without a hand slot, we check it still exists
+                        foreach (var dev in _devicesByDevId)
                         {
                             var deviceModel = dev.Value;
                             // Only adapters in the AdapterConnected state are checked for removal;
-                            // others stay in their slot.
+                            // others stay.
                             if (deviceModel?.ConnectStatus == DeviceConnectStatus.AdapterConnected)
                             {
                                 if (!scanList.Contains(deviceModel.DeviceIdentifier))
@@ -99,10 +99,11 @@ namespace HandDriverWPF.Services
                                     if (lastScanTime.AddSeconds(2) < DateTime.Now)
                                     {
                                         _logger.LogDebug($"Device {deviceModel.DeviceName} not scanned for 15s, removing now");
-                                        // remove event raising
-                                        _devices[deviceModel.HandType].OnDeviceRead -= OnDeviceRead;
-                                        _devices[deviceModel.HandType].Dispose();
-                                        _devices[deviceModel.HandType] = null;
+                                        // remove event raising; the hand slot is emptied only if it
+                                        // holds this device
+                                        deviceModel.OnDeviceRead -= OnDeviceRead;
+                                        deviceModel.Dispose();
+                                        _devices.TryUpdate(deviceModel.HandType, null, deviceModel);
                                         // Removing the identifier lets a later scan rebuild the
                                         // adapter as a new device.
                                         _devicesByDevId.TryRemove(deviceModel.DeviceIdentifier, out _);
@@ -184,7 +185,7 @@ namespace HandDriverWPF.Services
                     else
                     {
                         // for each know device, we check it still exists
-                        foreach (var dev in _devices)
+                        foreach (var dev in _devicesByDevId)
                         {
                             var deviceModel = dev.Value;
                             // When no adapter is listed at all, every connected adapter goes
@@ -196,9 +197,9 @@ namespace HandDriverWPF.Services
                                 {
                                     _logger.LogDebug($"Device {deviceModel.DeviceName} not scanned for 15s");
                                     // remove event raising
-                                    _devices[deviceModel.HandType].OnDeviceRead -= OnDeviceRead;
-                                    _devices[deviceModel.HandType].Dispose();
-                                    _devices[deviceModel.HandType] = null;
+                                    deviceModel.OnDeviceRead -= OnDeviceRead;
+                                    deviceModel.Dispose();
+                                    _devices.TryUpdate(deviceModel.HandType, null, deviceModel);
                                     _devicesByDevId.TryRemove(deviceModel.DeviceIdentifier, out _);
                                 }
                                 else
@@ -221,10 +222,11 @@ namespace HandDriverWPF.Services
                 };
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any exception during the scan yields null. Callers cannot tell this apart from
-                // the other null return.
+                // Any exception during the scan is logged and yields null. Callers cannot tell this
+                // apart from the other null return.
+                _logger.LogError(ex.ToString());
                 return null;
             }
 
@@ -242,7 +244,9 @@ namespace HandDriverWPF.Services
             {
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from " + hardType))
                 {
-                    foreach (ManagementObject share in searcher.Get())
+                    using var shares = searcher.Get();
+                    foreach (ManagementObject share in shares)
+                    using (share)
                     {
                         // A device with no DeviceID makes ToString throw, which ends the
                         // enumeration early through the catch below.

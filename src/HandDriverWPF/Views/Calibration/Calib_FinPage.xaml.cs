@@ -12,7 +12,7 @@ namespace HandDriverWPF.Calibration
         #region Private fields
         /// <summary>
         /// This player is created and started in the constructor, so the closing prompt plays
-        /// whenever this page is constructed.
+        /// whenever this page is constructed; it is closed once the prompt has played.
         /// </summary>
         private System.Windows.Media.MediaPlayer _mediaPlayer;
         #endregion
@@ -35,6 +35,7 @@ namespace HandDriverWPF.Calibration
                     break;
             }
             _mediaPlayer.Play();
+            _mediaPlayer.MediaEnded += (_, _) => _mediaPlayer.Close();
         }
 
         private void Calib_Restart(object sender, RoutedEventArgs e)

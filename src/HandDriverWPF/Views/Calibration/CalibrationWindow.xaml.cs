@@ -75,6 +75,8 @@ namespace HandDriverWPF.Calibration
         private void NavigationWindow_PreviewMouseLeftDown(object sender, MouseButtonEventArgs e)
         {
             _pressedPosition = e.GetPosition(this);
+            // DragMove takes the release that ends a drag, so the flag is cleared at each press.
+            _isDragMoved = false;
         }
 
         /// <summary>

@@ -27,6 +27,8 @@ namespace HandDriverWPF.Views.Controller
         private void NavigationWindow_PreviewMouseLeftDown(object sender, MouseButtonEventArgs e)
         {
             _pressedPosition = e.GetPosition(this);
+            // DragMove takes the release that ends a drag, so the flag is cleared at each press.
+            _isDragMoved = false;
         }
 
         /// <summary>

@@ -43,12 +43,12 @@ namespace HandDriverWPF.Views.Controller
         private readonly BitmapImage ABtnDefaultImg = new BitmapImage(new Uri("/Icons/a-but-defualt-62x55.png", UriKind.Relative));
         private readonly BitmapImage BBtnDefaultImg = new BitmapImage(new Uri("/Icons/b-but-defualt-62x39.png", UriKind.Relative));
         private readonly BitmapImage BtnDefaultImg = new BitmapImage(new Uri("/Icons/but-defualt-132x55.png", UriKind.Relative));
-        private readonly SolidColorBrush ActiveColor = new SolidColorBrush(Color.FromScRgb(255f, 255f, 255f, 0.8f));
+        private readonly SolidColorBrush ActiveColor = new SolidColorBrush(Color.FromScRgb(0.8f, 1f, 1f, 1f));
         private readonly SolidColorBrush DefaultColor = new SolidColorBrush(Color.FromRgb(102, 102, 102));
 
         /// <summary>
         /// The calibration window passed in is only a starting instance; ButtonCalibration replaces
-        /// it when it is not active.
+        /// it when it is not shown.
         /// </summary>
         public ControllerWindow(ControllerCalibrationWindow controllerCalibrationWindow, CalibrationManager calibrationManager, IDeviceManager deviceManager)
         {
@@ -132,15 +132,18 @@ namespace HandDriverWPF.Views.Controller
                     LJoystickText.Text = Math.Round(LeftGlove.joyX, 2) + ", " + Math.Round(LeftGlove.joyY, 2);
 
 
-                    // && binds tighter than ||, so this is true when both axes are non-zero or the
-                    // stick is pressed. A stick pushed along one axis only takes the else branch.
-                    if (LeftGlove.joyX != 0 && LeftGlove.joyY != 0 || LeftGlove.joyButton)
+                    // True when the stick is off centre on either axis or pressed.
+                    if (LeftGlove.joyX != 0 || LeftGlove.joyY != 0 || LeftGlove.joyButton)
                     {
-                        // Moving without pressing leaves the image source as it was. Only the line
-                        // colour and overlay change.
+                        // Moving without pressing shows the default image; the line colour and
+                        // overlay show the movement.
                         if (LeftGlove.joyButton)
                         {
                             LJoystickImg.Source = JoyActiveImg;
+                        }
+                        else
+                        {
+                            LJoystickImg.Source = JoyDefaultImg;
                         }
                         LJoystickLine.Stroke = ActiveColor;
                         LJoystickActive.Visibility = Visibility.Visible;
@@ -235,11 +238,15 @@ namespace HandDriverWPF.Views.Controller
                     LJoystickText2.Text = Math.Round(LeftGlove.joyX, 2) + ", " + Math.Round(LeftGlove.joyY, 2);
 
 
-                    if (LeftGlove.joyX != 0 && LeftGlove.joyY != 0 || LeftGlove.joyButton)
+                    if (LeftGlove.joyX != 0 || LeftGlove.joyY != 0 || LeftGlove.joyButton)
                     {
                         if (LeftGlove.joyButton)
                         {
                             LJoystickImg2.Source = JoyActiveImg;
+                        }
+                        else
+                        {
+                            LJoystickImg2.Source = JoyDefaultImg;
                         }
                     }
                     else
@@ -285,11 +292,15 @@ namespace HandDriverWPF.Views.Controller
                     RJoystickText.Text = Math.Round(RightGlove.joyX, 2) + ", " + Math.Round(RightGlove.joyY, 2);
 
 
-                    if (RightGlove.joyX != 0 && RightGlove.joyY != 0 || RightGlove.joyButton)
+                    if (RightGlove.joyX != 0 || RightGlove.joyY != 0 || RightGlove.joyButton)
                     {
                         if (RightGlove.joyButton)
                         {
                             RJoystickImg.Source = JoyActiveImg;
+                        }
+                        else
+                        {
+                            RJoystickImg.Source = JoyDefaultImg;
                         }
                         RJoystickLine.Stroke = ActiveColor;
                         RJoystickActive.Visibility = Visibility.Visible;
@@ -380,11 +391,15 @@ namespace HandDriverWPF.Views.Controller
                     RJoystickText2.Text = Math.Round(RightGlove.joyX, 2) + ", " + Math.Round(RightGlove.joyY, 2);
 
 
-                    if (RightGlove.joyX != 0 && RightGlove.joyY != 0 || RightGlove.joyButton)
+                    if (RightGlove.joyX != 0 || RightGlove.joyY != 0 || RightGlove.joyButton)
                     {
                         if (RightGlove.joyButton)
                         {
                             RJoystickImg2.Source = JoyActiveImg;
+                        }
+                        else
+                        {
+                            RJoystickImg2.Source = JoyDefaultImg;
                         }
                     }
                     else
@@ -452,9 +467,9 @@ namespace HandDriverWPF.Views.Controller
             {
                 return;
             }
-            // A fresh calibration window replaces the field whenever the current one is not the
-            // active window.
-            if (_ControllerCalibrationWindow.IsActive == false)
+            // A fresh calibration window replaces the field whenever the current one is not shown;
+            // an open window that lacks focus is reused.
+            if (_ControllerCalibrationWindow.IsVisible == false)
             {
                 _ControllerCalibrationWindow = new ControllerCalibrationWindow(_CalibrationManager);
             }
@@ -477,8 +492,8 @@ namespace HandDriverWPF.Views.Controller
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://localhost:52060/settings");
                 httpWebRequest.Method = "GET";
                 httpWebRequest.ContentType = "application/json";
-                var httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var streamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
+                using var httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+                using var streamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
                 var responseText = streamReader.ReadToEnd();
                 dynamic Settings = JsonConvert.DeserializeObject(responseText);
                 var driver_opengloves = Settings["driver_opengloves"];
@@ -520,8 +535,7 @@ namespace HandDriverWPF.Views.Controller
                 Console.Write(ex.Message);
                 return;
             }
-            // The finally starts the countdown even when this POST throws, because the return in
-            // catch still runs finally.
+            // The countdown starts only when this POST succeeds.
             try
             {
                 // Starts pose calibration at the left endpoint. The countdown below ends it by
@@ -532,13 +546,11 @@ namespace HandDriverWPF.Views.Controller
             {
                 return;
             }
-            finally
-            {
-                // Progress is reset before the new timer starts, because the counter is static and
-                // keeps its last value.
-                standby = 0;
-                timer = new Timer(StartSpaceCalibCountDown, null, 0, 16);
-            }
+            // Progress is reset before the new timer starts, because the counter is static and
+            // keeps its last value. A countdown still running from an earlier click is stopped.
+            standby = 0;
+            timer?.Dispose();
+            timer = new Timer(StartSpaceCalibCountDown, null, 0, 16);
         }
 
         /// <summary>
