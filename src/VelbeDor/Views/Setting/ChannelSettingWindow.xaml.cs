@@ -68,15 +68,18 @@ namespace VelbeDor.Views.Setting
             if (TextBox_Channel.Text.IsNullOrEmpty())
                 return;
 
-            // Values above 255 wrap when cast to byte, so an entry of 300 is sent as channel 44.
-            byte channel = (byte)int.Parse(TextBox_Channel.Text);
+            // A channel is one byte, so an entry above 255 (for example 300) sends nothing.
+            if (!byte.TryParse(TextBox_Channel.Text, out byte channel))
+                return;
 
             if (this._SerialPort != null)
             {
                 // The channel goes in the seventh byte of this fixed 8-byte frame; the other bytes
                 // stay constant.
                 this._SerialPort.Write(new byte[] { 68, 89, 3, 0, 2, 1, channel, 255 }, 0, 8);
-                string result = this._SerialPort.ReadLine();
+                // With no reply line within the port's ReadTimeout the entry stays shown.
+                string result = null;
+                try { result = this._SerialPort.ReadLine(); } catch (TimeoutException) { }
                 if (result != null)
                 {
                     this.Grid_SelectChannel.Visibility = Visibility.Hidden;
@@ -91,8 +94,12 @@ namespace VelbeDor.Views.Setting
                 Thread.Sleep(200);
                 //设置信道
                 result = _DeviceModel.Pc2Mcu_SetChannel(channel);
-                this.Grid_SelectChannel.Visibility = Visibility.Hidden;
-                this.Gird_Updated.Visibility = Visibility.Visible;
+                // The confirmation is shown only when the new channel was sent.
+                if (result == ErrorCode.UDE_ERROR_SUCCESS)
+                {
+                    this.Grid_SelectChannel.Visibility = Visibility.Hidden;
+                    this.Gird_Updated.Visibility = Visibility.Visible;
+                }
             }
         }
 

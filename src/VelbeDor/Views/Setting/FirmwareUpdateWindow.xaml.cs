@@ -99,6 +99,10 @@ namespace VelbeDor.Views.Setting
         private ChannelSettingWindow _ChannelSettingWindow;
         private Timer _Timer;
         /// <summary>
+        /// Set while a pass is queued or running, so a slow pass never has others queue behind it.
+        /// </summary>
+        private volatile bool _passPending;
+        /// <summary>
         /// Glove_Channel_1 belongs to the left glove (row 3) and Glove_Channel_2 to the right glove
         /// (row 4), as last read from the glove.
         /// </summary>
@@ -230,8 +234,9 @@ namespace VelbeDor.Views.Setting
         {
             // While isFirmwareUpdating is set, no pass runs, so the ports and the receiver are not
             // queried during a firmware update.
-            if (!isFirmwareUpdating)
+            if (!isFirmwareUpdating && !_passPending)
             {
+                _passPending = true;
                 // This runs on the UI thread. The serial reads and Thread.Sleep calls below hold
                 // the window for as long as they take, and each missing reply line can cost up to
                 // the 5000 ms ReadTimeout.
@@ -243,7 +248,8 @@ namespace VelbeDor.Views.Setting
 
                         // All buttons are disabled at the start of each pass. Only rows that parse
                         // completely re-enable theirs, so an exception part-way through leaves the
-                        // remaining rows disabled until a later pass succeeds.
+                        // remaining rows disabled until a later pass succeeds. A glove port that
+                        // fails leaves only its own row disabled.
                         UpdateDeviceButtons(false);
                         // The USB vendor/product pair is matched against the PnP DeviceID; each
                         // match's display name carries the COM port.
@@ -282,117 +288,127 @@ namespace VelbeDor.Views.Setting
                         }
                         for (int i = 0; i < GloveAll_PortName.Length; i++)
                         {
-                            string p = GloveAll_PortName[i];
-                            int first = p.IndexOf('(');
-                            int last = p.IndexOf(')');
-                            // Takes the text between the first '(' and the first ')'. For example,
-                            // "USB Serial Device (COM5)" has '(' at 18 and ')' at 23, giving
-                            // Substring(19, 4) = "COM5". A name without parentheses throws and
-                            // ends the pass.
-                            string PortName = p.Substring(first + 1, last - first - 1);
-                            // A port is created and configured only once per name (115200 baud,
-                            // 8N1, CRLF lines, DTR on). After that it is reused and stays open
-                            // across passes.
-                            if (!GlovePort.ContainsKey(PortName))
+                            // A port that times out or replies malformed is skipped for this pass;
+                            // the other gloves and the receivers are still read.
+                            try
                             {
-                                SerialPort s = new SerialPort(PortName);
-
-                                s.BaudRate = 115200;
-                                s.Parity = Parity.None;
-                                s.StopBits = StopBits.One;
-                                s.DataBits = 8;
-                                s.NewLine = "\r\n";
-                                s.DtrEnable = true;
-                                s.ReadTimeout = 5000;
-                                GlovePort.Add(PortName, s);
-                            }
-                            if (!GlovePort[PortName].IsOpen)
-                            {
-                                GlovePort[PortName].Open();
-                            }
-                            byte[] command = new byte[4] { 0x44, 0x59, 0x04, 0xff };
-                            GlovePort[PortName].Write(command, 0, 4);
-                            // The reply to the 4-byte query is read as three CRLF-terminated
-                            // lines: channel and serial number, one skipped line, then the
-                            // firmware version. All three must be read in this order to keep the
-                            // stream in step.
-                            string? GetChannel = GlovePort[PortName].ReadLine();
-                            _ = GlovePort[PortName].ReadLine();
-                            string? GetHWVersion = GlovePort[PortName].ReadLine();
-                            if (GetChannel != null && GetChannel.Contains("channel"))
-                            {
-                                // The first reply line is comma-separated key=value pairs. Field 0
-                                // holds the channel and field 3 the serial number. A line with
-                                // fewer fields throws, and the outer catch ends the pass.
-                                var GetMacInfo = GetChannel.Split(',');
-                                string channel = GetMacInfo[0].Split('=')[1];
-                                string SN = GetMacInfo[3].Split('=')[1];
-                                // Takes 5 characters starting 6 from the end, which drops the
-                                // serial number's last character. For example, SN "ABCD1234LX"
-                                // gives "UDST1234L". Its last character 'L' sends the glove to row
-                                // 3 (left); any other character sends it to row 4 (right).
-                                string UDST = "UDST" + SN.Substring(SN.Length - 6, 5);
-
-                                string HWVersion = string.Empty;
-                                if (GetHWVersion != null && GetHWVersion.Contains("Version"))
+                                string p = GloveAll_PortName[i];
+                                int first = p.IndexOf('(');
+                                int last = p.IndexOf(')');
+                                // Takes the text between the first '(' and the first ')'. For example,
+                                // "USB Serial Device (COM5)" has '(' at 18 and ')' at 23, giving
+                                // Substring(19, 4) = "COM5". A name without parentheses throws and
+                                // skips the port.
+                                string PortName = p.Substring(first + 1, last - first - 1);
+                                // A port is created and configured only once per name (115200 baud,
+                                // 8N1, CRLF lines, DTR on). After that it is reused and stays open
+                                // across passes.
+                                if (!GlovePort.ContainsKey(PortName))
                                 {
-                                    HWVersion = GetHWVersion.Split(',')[0].Split(':')[1];
+                                    SerialPort s = new SerialPort(PortName);
+
+                                    s.BaudRate = 115200;
+                                    s.Parity = Parity.None;
+                                    s.StopBits = StopBits.One;
+                                    s.DataBits = 8;
+                                    s.NewLine = "\r\n";
+                                    s.DtrEnable = true;
+                                    s.ReadTimeout = 5000;
+                                    GlovePort.Add(PortName, s);
                                 }
-                                if (UDST.Last() == 'L')
+                                if (!GlovePort[PortName].IsOpen)
                                 {
-                                    Glove_Port_Name_L = PortName;
-                                    Glove_Channel_1 = short.Parse(channel);
-                                    Text_Name_3.Text = $"{FindResource("FirmwareUpdate_VRName")}{UDST}";
-                                    Text_SerialNum_3.Text = $"{FindResource("FirmwareUpdate_SerialNum")}{SN}";
-                                    Text_Channel_3.Text = $"{FindResource("FirmwareUpdate_Channel")}#{channel}";
-                                    Text_FirmwareVersion_3.Text = $"{FindResource("FirmwareUpdate_Version")}{HWVersion}";
-                                    Text_CheckUpdate_3.Visibility = Visibility.Visible;
-                                    Text_CheckUpdate_3.Text = $"{FindResource("Setting_Checking")}";
-                                    Btn_Update_3.Visibility = Visibility.Hidden;
-                                    var deviceVersion = new System.Version(HWVersion.Split('V')[1]);
-                                    // Version.CompareTo(null) returns a positive value. Until the
-                                    // server versions have been fetched, a glove therefore shows
-                                    // as up to date and gets no Update button.
-                                    if (deviceVersion.CompareTo(targetVersion_Left) >= 0)
+                                    GlovePort[PortName].Open();
+                                }
+                                byte[] command = new byte[4] { 0x44, 0x59, 0x04, 0xff };
+                                GlovePort[PortName].Write(command, 0, 4);
+                                // The reply to the 4-byte query is read as three CRLF-terminated
+                                // lines: channel and serial number, one skipped line, then the
+                                // firmware version. All three must be read in this order to keep the
+                                // stream in step.
+                                string? GetChannel = GlovePort[PortName].ReadLine();
+                                _ = GlovePort[PortName].ReadLine();
+                                string? GetHWVersion = GlovePort[PortName].ReadLine();
+                                if (GetChannel != null && GetChannel.Contains("channel"))
+                                {
+                                    // The first reply line is comma-separated key=value pairs. Field 0
+                                    // holds the channel and field 3 the serial number. A line with
+                                    // fewer fields throws, and the port is skipped.
+                                    var GetMacInfo = GetChannel.Split(',');
+                                    string channel = GetMacInfo[0].Split('=')[1];
+                                    string SN = GetMacInfo[3].Split('=')[1];
+                                    // Takes 5 characters starting 6 from the end, which drops the
+                                    // serial number's last character. For example, SN "ABCD1234LX"
+                                    // gives "UDST1234L". Its last character 'L' sends the glove to row
+                                    // 3 (left); any other character sends it to row 4 (right).
+                                    string UDST = "UDST" + SN.Substring(SN.Length - 6, 5);
+
+                                    string HWVersion = string.Empty;
+                                    if (GetHWVersion != null && GetHWVersion.Contains("Version"))
                                     {
-                                        Btn_Update_3.Visibility = Visibility.Hidden;
+                                        HWVersion = GetHWVersion.Split(',')[0].Split(':')[1];
+                                    }
+                                    if (UDST.Last() == 'L')
+                                    {
+                                        Glove_Port_Name_L = PortName;
+                                        Glove_Channel_1 = short.Parse(channel);
+                                        Text_Name_3.Text = $"{FindResource("FirmwareUpdate_VRName")}{UDST}";
+                                        Text_SerialNum_3.Text = $"{FindResource("FirmwareUpdate_SerialNum")}{SN}";
+                                        Text_Channel_3.Text = $"{FindResource("FirmwareUpdate_Channel")}#{channel}";
+                                        Text_FirmwareVersion_3.Text = $"{FindResource("FirmwareUpdate_Version")}{HWVersion}";
                                         Text_CheckUpdate_3.Visibility = Visibility.Visible;
-                                        Text_CheckUpdate_3.Text = $"{FindResource("Setting_LatestVersion")}";
+                                        Text_CheckUpdate_3.Text = $"{FindResource("Setting_Checking")}";
+                                        Btn_Update_3.Visibility = Visibility.Hidden;
+                                        // A reply without a version leaves deviceVersion null, and the
+                                        // glove gets the Update button.
+                                        System.Version.TryParse(HWVersion.Split('V').Last(), out var deviceVersion);
+                                        // Version.CompareTo(null) returns a positive value. Until the
+                                        // server versions have been fetched, a glove therefore shows
+                                        // as up to date and gets no Update button.
+                                        if (deviceVersion?.CompareTo(targetVersion_Left) >= 0)
+                                        {
+                                            Btn_Update_3.Visibility = Visibility.Hidden;
+                                            Text_CheckUpdate_3.Visibility = Visibility.Visible;
+                                            Text_CheckUpdate_3.Text = $"{FindResource("Setting_LatestVersion")}";
+                                        }
+                                        else
+                                        {
+                                            Btn_Update_3.Visibility = Visibility.Visible;
+                                            Text_CheckUpdate_3.Visibility = Visibility.Hidden;
+                                        }
+                                        Btn_Change_3.IsEnabled = true;
+                                        Btn_Update_3.IsEnabled = true;
                                     }
                                     else
                                     {
-                                        Btn_Update_3.Visibility = Visibility.Visible;
-                                        Text_CheckUpdate_3.Visibility = Visibility.Hidden;
-                                    }
-                                    Btn_Change_3.IsEnabled = true;
-                                    Btn_Update_3.IsEnabled = true;
-                                }
-                                else
-                                {
-                                    Glove_Port_Name_R = PortName;
-                                    Glove_Channel_2 = short.Parse(channel);
-                                    Text_Name_4.Text = $"{FindResource("FirmwareUpdate_VRName")}{UDST}";
-                                    Text_SerialNum_4.Text = $"{FindResource("FirmwareUpdate_SerialNum")}{SN}";
-                                    Text_Channel_4.Text = $"{FindResource("FirmwareUpdate_Channel")}#{channel}";
-                                    Text_FirmwareVersion_4.Text = $"{FindResource("FirmwareUpdate_Version")}{HWVersion}";
-                                    Text_CheckUpdate_4.Visibility = Visibility.Visible;
-                                    Text_CheckUpdate_4.Text = $"{FindResource("Setting_Checking")}";
-                                    Btn_Update_4.Visibility = Visibility.Hidden;
-                                    var deviceVersion = new System.Version(HWVersion.Split('V')[1]);
-                                    if (deviceVersion.CompareTo(targetVersion_Right) >= 0)
-                                    {
-                                        Btn_Update_4.Visibility = Visibility.Hidden;
+                                        Glove_Port_Name_R = PortName;
+                                        Glove_Channel_2 = short.Parse(channel);
+                                        Text_Name_4.Text = $"{FindResource("FirmwareUpdate_VRName")}{UDST}";
+                                        Text_SerialNum_4.Text = $"{FindResource("FirmwareUpdate_SerialNum")}{SN}";
+                                        Text_Channel_4.Text = $"{FindResource("FirmwareUpdate_Channel")}#{channel}";
+                                        Text_FirmwareVersion_4.Text = $"{FindResource("FirmwareUpdate_Version")}{HWVersion}";
                                         Text_CheckUpdate_4.Visibility = Visibility.Visible;
-                                        Text_CheckUpdate_4.Text = $"{FindResource("Setting_LatestVersion")}";
+                                        Text_CheckUpdate_4.Text = $"{FindResource("Setting_Checking")}";
+                                        Btn_Update_4.Visibility = Visibility.Hidden;
+                                        System.Version.TryParse(HWVersion.Split('V').Last(), out var deviceVersion);
+                                        if (deviceVersion?.CompareTo(targetVersion_Right) >= 0)
+                                        {
+                                            Btn_Update_4.Visibility = Visibility.Hidden;
+                                            Text_CheckUpdate_4.Visibility = Visibility.Visible;
+                                            Text_CheckUpdate_4.Text = $"{FindResource("Setting_LatestVersion")}";
+                                        }
+                                        else
+                                        {
+                                            Btn_Update_4.Visibility = Visibility.Visible;
+                                            Text_CheckUpdate_4.Visibility = Visibility.Hidden;
+                                        }
+                                        Btn_Change_4.IsEnabled = true;
+                                        Btn_Update_4.IsEnabled = true;
                                     }
-                                    else
-                                    {
-                                        Btn_Update_4.Visibility = Visibility.Visible;
-                                        Text_CheckUpdate_4.Visibility = Visibility.Hidden;
-                                    }
-                                    Btn_Change_4.IsEnabled = true;
-                                    Btn_Update_4.IsEnabled = true;
                                 }
+                            }
+                            catch (Exception)
+                            {
                             }
                         }
                         // Index 0 of the scan fills row 1 and index 1 fills row 2. A null entry
@@ -488,6 +504,10 @@ namespace VelbeDor.Views.Setting
                     }
                     catch (Exception)
                     {
+                    }
+                    finally
+                    {
+                        _passPending = false;
                     }
                 }));
             }
