@@ -55,7 +55,7 @@ namespace HandDriverWPF
         private BitmapImage png_vr_off;
         private BitmapImage png_vr_on;
 
-        private BitmapImage[] png_batterys;
+        private BitmapImage[] png_batteries;
 
         private string l_hand_name;
         private string r_hand_name;
@@ -77,7 +77,7 @@ namespace HandDriverWPF
         MenuItem? menuHandSetting = null;
         System.Timers.Timer _timer;
 
-        public MainWindow(ILogger<MainWindow> logger, CalibrationWindow calibrationWindow, SettingWindow settingWindow, HandSettingWindow handSetttingWindow, FirmwareUpdateWindow firmwareUpdateWindow, ControllerWindow controllerWindow, CalibrationManager calibrationManager, IDeviceManager deviceManager, VR_Driver.Views.VRSetting.VRSettingWindow VRSettingWindow)
+        public MainWindow(ILogger<MainWindow> logger, CalibrationWindow calibrationWindow, SettingWindow settingWindow, HandSettingWindow handSettingWindow, FirmwareUpdateWindow firmwareUpdateWindow, ControllerWindow controllerWindow, CalibrationManager calibrationManager, IDeviceManager deviceManager, VR_Driver.Views.VRSetting.VRSettingWindow VRSettingWindow)
         {
             InitializeComponent();
             Version version = Assembly.GetExecutingAssembly().GetName().Version;
@@ -143,7 +143,7 @@ namespace HandDriverWPF
             }
             OSCManager.UnityWin = "Min";
             _SettingWindow = settingWindow;
-            _HandSettingWindow = handSetttingWindow;
+            _HandSettingWindow = handSettingWindow;
             _HandSettingWindow.Init(_CalibrationManager);
 
             // container is null here unless the hand view was embedded at startup.
@@ -168,7 +168,7 @@ namespace HandDriverWPF
                     {
                         // The button belongs to the UI thread, so it is read here, not on the timer's.
                         if (calib_button.Visibility == Visibility.Visible)
-                            this.Calibated();
+                            this.Calibrate();
                     }));
                 }
             };
@@ -222,36 +222,36 @@ namespace HandDriverWPF
 
             // Filled in reverse: slot 0 takes battery_icon_5 and slot 4 takes battery_icon_1,
             // matching the BatteryType - 1 lookup in UpdateDeviceCollection.
-            png_batterys = new BitmapImage[5];
+            png_batteries = new BitmapImage[5];
             BitmapImage battery_icon_5 = new BitmapImage();
             battery_icon_5.BeginInit();
             battery_icon_5.UriSource = new Uri(System.IO.Path.GetDirectoryName(Application.ResourceAssembly.Location) + @"/Icons/battery_icon_5.png", UriKind.RelativeOrAbsolute);
             battery_icon_5.EndInit();
-            png_batterys[0] = battery_icon_5;
+            png_batteries[0] = battery_icon_5;
 
             BitmapImage battery_icon_4 = new BitmapImage();
             battery_icon_4.BeginInit();
             battery_icon_4.UriSource = new Uri(System.IO.Path.GetDirectoryName(Application.ResourceAssembly.Location) + @"/Icons/battery_icon_4.png", UriKind.RelativeOrAbsolute);
             battery_icon_4.EndInit();
-            png_batterys[1] = battery_icon_4;
+            png_batteries[1] = battery_icon_4;
 
             BitmapImage battery_icon_3 = new BitmapImage();
             battery_icon_3.BeginInit();
             battery_icon_3.UriSource = new Uri(System.IO.Path.GetDirectoryName(Application.ResourceAssembly.Location) + @"/Icons/battery_icon_3.png", UriKind.RelativeOrAbsolute);
             battery_icon_3.EndInit();
-            png_batterys[2] = battery_icon_3;
+            png_batteries[2] = battery_icon_3;
 
             BitmapImage battery_icon_2 = new BitmapImage();
             battery_icon_2.BeginInit();
             battery_icon_2.UriSource = new Uri(System.IO.Path.GetDirectoryName(Application.ResourceAssembly.Location) + @"/Icons/battery_icon_2.png", UriKind.RelativeOrAbsolute);
             battery_icon_2.EndInit();
-            png_batterys[3] = battery_icon_2;
+            png_batteries[3] = battery_icon_2;
 
             BitmapImage battery_icon_1 = new BitmapImage();
             battery_icon_1.BeginInit();
             battery_icon_1.UriSource = new Uri(System.IO.Path.GetDirectoryName(Application.ResourceAssembly.Location) + @"/Icons/battery_icon_1.png", UriKind.RelativeOrAbsolute);
             battery_icon_1.EndInit();
-            png_batterys[4] = battery_icon_1;
+            png_batteries[4] = battery_icon_1;
         }
 
         private void SetupScanDeviceTimer()
@@ -318,10 +318,10 @@ namespace HandDriverWPF
                             if (devices[0].BatteryType > 0)
                             {
                                 // BatteryType is 1-based and must stay within 1..5 because it
-                                // indexes png_batterys. Index 0 holds battery_icon_5, so
+                                // indexes png_batteries. Index 0 holds battery_icon_5, so
                                 // BatteryType 1 shows battery_icon_5 and 5 shows battery_icon_1. A
                                 // value of 0 or below leaves the previous icon in place.
-                                Image_Battery_Left.Source = png_batterys[devices[0].BatteryType - 1];
+                                Image_Battery_Left.Source = png_batteries[devices[0].BatteryType - 1];
                             }
                             image_lhand.Source = png_hand_l_ready;
                             Text_LeftPing.Text = $"FPS:{devices[0].Transfer_freq}({devices[0].GetPacketLoss()})";
@@ -332,7 +332,7 @@ namespace HandDriverWPF
                             Image_Battery_Left.Visibility = Visibility.Visible;
                             if (devices[0].BatteryType > 0)
                             {
-                                Image_Battery_Left.Source = png_batterys[devices[0].BatteryType - 1];
+                                Image_Battery_Left.Source = png_batteries[devices[0].BatteryType - 1];
                             }
                             image_lhand.Source = png_hand_l_connect;
                             Text_LeftPing.Text = $"FPS:{devices[0].Transfer_freq}({devices[0].GetPacketLoss()})";
@@ -364,7 +364,7 @@ namespace HandDriverWPF
                             Image_Battery_Right.Visibility = Visibility.Visible;
                             if (devices[1].BatteryType > 0)
                             {
-                                Image_Battery_Right.Source = png_batterys[devices[1].BatteryType - 1];
+                                Image_Battery_Right.Source = png_batteries[devices[1].BatteryType - 1];
                             }
                             image_rhand.Source = png_hand_r_ready;
                             Text_RightPing.Text = $"FPS:{devices[1].Transfer_freq}({devices[1].GetPacketLoss()})";
@@ -375,7 +375,7 @@ namespace HandDriverWPF
                             Image_Battery_Right.Visibility = Visibility.Visible;
                             if (devices[1].BatteryType > 0)
                             {
-                                Image_Battery_Right.Source = png_batterys[devices[1].BatteryType - 1];
+                                Image_Battery_Right.Source = png_batteries[devices[1].BatteryType - 1];
                             }
                             image_rhand.Source = png_hand_r_connect;
                             Text_RightPing.Text = $"FPS:{devices[1].Transfer_freq}({devices[1].GetPacketLoss()})";
@@ -797,10 +797,10 @@ namespace HandDriverWPF
             }
             _CalibrationWindow.Owner = System.Windows.Application.Current.MainWindow;
             _CalibrationWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            // The manual button passes false; the power-key path in Calibated passes true.
+            // The manual button passes false; the power-key path in Calibrate passes true.
             _CalibrationWindow.Show(false);
         }
-        public void Calibated()
+        public void Calibrate()
         {
             // The power-key path opens the calibration window only while isCalibrated is false.
             // Without this guard, the 10 ms poll would reopen it on every tick while the key reads

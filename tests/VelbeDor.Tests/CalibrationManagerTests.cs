@@ -51,7 +51,7 @@ namespace VelbeDor.Tests
             Assert.True(manager.SetThumbOn(HandType.Right, false));
             manager.SetDegreeParameter(HandType.Right, 2f, BoneType.Middle1, EulerType.Pitch, ParamType.Coefficient);
             Assert.Equal(0.5f, manager.GetTriggerValue(HandType.Left));
-            Assert.True(manager.GetThumOn(HandType.Left));
+            Assert.True(manager.GetThumbOn(HandType.Left));
             Assert.Equal(1f, manager.GetDegreeParameter(HandType.Left, BoneType.Middle1, EulerType.Pitch, ParamType.Coefficient));
 
             pair.Send(HandType.Right, Frames.Flat(bend: 200, x: 900).With(18, 0x01));
@@ -63,7 +63,7 @@ namespace VelbeDor.Tests
             manager.ResetControllerValue();
             manager.ResetDegreeParameter();
             Assert.Equal(0.5f, manager.GetTriggerValue(HandType.Right));
-            Assert.True(manager.GetThumOn(HandType.Right));
+            Assert.True(manager.GetThumbOn(HandType.Right));
             Assert.Equal(1f, manager.GetDegreeParameter(HandType.Right, BoneType.Middle1, EulerType.Pitch, ParamType.Coefficient));
         }
 

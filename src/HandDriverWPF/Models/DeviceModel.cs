@@ -403,7 +403,7 @@ namespace HandDriverWPF.Models
             {
                 // One big-endian Int16 reading, mapped to five levels.
                 Int16[] adc_datas = new Int16[1];
-                ConvertByte2Int16Aarry(rightData, 0, 1, out adc_datas);
+                ConvertByte2Int16Array(rightData, 0, 1, out adc_datas);
 
                 var battery_v = adc_datas[0];
 
@@ -489,7 +489,7 @@ namespace HandDriverWPF.Models
 
                 // DataLength / 2 big-endian Int16 values; an odd trailing byte is ignored. They
                 // are joined as text such as 12,-5,300.
-                ConvertByte2Int16Aarry(rightData, 0, mcu2Pc.DataLength / 2, out mcu2Pc.AngleDatas);
+                ConvertByte2Int16Array(rightData, 0, mcu2Pc.DataLength / 2, out mcu2Pc.AngleDatas);
 
                 for (int i = 0; i < mcu2Pc.AngleDatas.Length; i++)
                 {
@@ -537,7 +537,7 @@ namespace HandDriverWPF.Models
         /// converted twice. Needs byte_index + 2 * int_length &lt;= buff.Length. On a little-endian
         /// host the bytes 01 2C give 300.
         /// </summary>
-        public void ConvertByte2Int16Aarry(byte[] buff, int byte_index, int int_length, out Int16[] data)
+        public void ConvertByte2Int16Array(byte[] buff, int byte_index, int int_length, out Int16[] data)
         {
             data = new Int16[int_length];
             for (int i = 0; i < int_length; i++)

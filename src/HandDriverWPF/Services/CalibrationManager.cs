@@ -26,7 +26,7 @@ namespace HandDriverWPF.Services
         /// Starts at -1 and is passed to every DataParse call. It is one value for the whole
         /// manager, so both hands always parse with the same status.
         /// </summary>
-        private int _calibratiionStatus = -1;
+        private int _calibrationStatus = -1;
         public CalibrationManager(ILogger<CalibrationManager> logger,
                                   IDeviceManager deviceManager)
         {
@@ -70,10 +70,10 @@ namespace HandDriverWPF.Services
             // Taken before parsing, so the event time is when the reading arrived, not when
             // parsing finished.
             var dt = DateTime.Now;
-            var calibartionStatus = deviceCalibrationData.DataParse(data, _calibratiionStatus, e.SerialNum);
+            var calibrationStatus = deviceCalibrationData.DataParse(data, _calibrationStatus, e.SerialNum);
             // The sender of both events is the per-hand calibration model, not the device that
             // produced the data.
-            Calibration?.Invoke(deviceCalibrationData, new CalibrationEventArgs(calibartionStatus, dt));
+            Calibration?.Invoke(deviceCalibrationData, new CalibrationEventArgs(calibrationStatus, dt));
 
             // Read after DataParse so the input data reflects the reading just parsed.
             var inputData = deviceCalibrationData.GetInputData();
@@ -81,11 +81,11 @@ namespace HandDriverWPF.Services
         }
         public void SetCalibrationStatus(int status)
         {
-            _calibratiionStatus = status;
+            _calibrationStatus = status;
         }
         public int GetCalibrationStatus()
         {
-            return _calibratiionStatus;
+            return _calibrationStatus;
         }
 
         /// <summary>
@@ -318,7 +318,7 @@ namespace HandDriverWPF.Services
         /// The on/off getters return true for a hand that has not reported, so switches read as on
         /// by default.
         /// </summary>
-        public bool GetThumOn(HandType hand_type)
+        public bool GetThumbOn(HandType hand_type)
         {
             if (_deviceCalibrationDatas.ContainsKey(hand_type))
             {

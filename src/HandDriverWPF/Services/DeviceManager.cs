@@ -52,7 +52,7 @@ namespace HandDriverWPF.Services
         {
             try
             {
-                string[] oArrDevice = GetHarewareInfo(HardwareEnum.Win32_PnPEntity, "Name");
+                string[] oArrDevice = GetHardwareInfo(HardwareEnum.Win32_PnPEntity, "Name");
 
                 List<string> hardwareList = new List<string>();
                 if (oArrDevice != null)
@@ -237,7 +237,7 @@ namespace HandDriverWPF.Services
         /// Returns the propKey value of each device whose DeviceID contains the given USB
         /// vendor/product pair. On error it returns whatever was gathered so far and never null.
         /// </summary>
-        private string[] GetHarewareInfo(HardwareEnum hardType, string propKey)
+        private string[] GetHardwareInfo(HardwareEnum hardType, string propKey)
         {
             List<string> strs = new List<string>();
             try

@@ -1185,11 +1185,7 @@ namespace HandDriverWPF.Setting
             }
         }
 
-        /// <summary>
-        /// The lowercase leading "s" in this name is what the XAML ValueChanged attribute refers
-        /// to, so renaming must change both.
-        /// </summary>
-        public void slider_R_Pitch_Coefficient_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        public void Slider_R_Pitch_Coefficient_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             // Same flow as the left coefficient handler, but it writes HandType.Right entries
             // keyed by the right pitch label.

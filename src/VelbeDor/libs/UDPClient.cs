@@ -44,7 +44,7 @@ namespace VelbeDor.libs
                 switch (Encoding.ASCII.GetString(request.Buffer).Trim())
                 {
                     case "calibrate":
-                        _ = _main.Dispatcher.BeginInvoke(new Action(_main.Calibated));
+                        _ = _main.Dispatcher.BeginInvoke(new Action(_main.Calibrate));
                         break;
                     case "close":
                         _ = _main.Dispatcher.BeginInvoke(new Action(_main.CloseHandView));

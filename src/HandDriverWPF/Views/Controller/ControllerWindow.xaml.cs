@@ -678,11 +678,11 @@ namespace HandDriverWPF.Views.Controller
 			// Changing IsChecked raises OnChecked or OnUnChecked, which recolour the label and
 			// write the same flag back.
 			this.CheckBox_LTP.IsChecked = _CalibrationManager.GetTrackpadOn(Models.HandType.Left);
-            this.CheckBox_LTb.IsChecked = _CalibrationManager.GetThumOn(Models.HandType.Left);
+            this.CheckBox_LTb.IsChecked = _CalibrationManager.GetThumbOn(Models.HandType.Left);
             this.CheckBox_LTrg.IsChecked = _CalibrationManager.GetTriggerOn(Models.HandType.Left);
             this.CheckBox_LGrp.IsChecked = _CalibrationManager.GetGrabOn(Models.HandType.Left);
             this.CheckBox_RTP.IsChecked = _CalibrationManager.GetTrackpadOn(Models.HandType.Right);
-            this.CheckBox_RTb.IsChecked = _CalibrationManager.GetThumOn(Models.HandType.Right);
+            this.CheckBox_RTb.IsChecked = _CalibrationManager.GetThumbOn(Models.HandType.Right);
             this.CheckBox_RTrg.IsChecked = _CalibrationManager.GetTriggerOn(Models.HandType.Right);
             this.CheckBox_RGrp.IsChecked = _CalibrationManager.GetGrabOn(Models.HandType.Right);
 

@@ -35,7 +35,7 @@ namespace VelbeDor.Views.Setting
         private Dictionary<string, SerialPort> GlovePort;
         private FirmwareUpdateSubWindow _FirmwareUpdateSubWindow;
         /// <summary>
-        /// The member names double as WMI class names for GetHarewareInfo; renaming one changes the
+        /// The member names double as WMI class names for GetHardwareInfo; renaming one changes the
         /// query it produces.
         /// </summary>
         public enum HardwareEnum
@@ -253,7 +253,7 @@ namespace VelbeDor.Views.Setting
                         UpdateDeviceButtons(false);
                         // The USB vendor/product pair is matched against the PnP DeviceID; each
                         // match's display name carries the COM port.
-                        string[] GloveAll_PortName = GetHarewareInfo(HardwareEnum.Win32_PnPEntity, "Name", "VID_1915&PID_521F");
+                        string[] GloveAll_PortName = GetHardwareInfo(HardwareEnum.Win32_PnPEntity, "Name", "VID_1915&PID_521F");
                         if (GloveAll_PortName.Length == 0)
                         {
                             Text_Name_3.Text = $"{FindResource("FirmwareUpdate_VRName")}-";
@@ -620,7 +620,7 @@ namespace VelbeDor.Views.Setting
         /// <param name="propKey"></param>
         /// <param name="PID_VID"></param>
         /// <returns></returns>
-        private string[] GetHarewareInfo(HardwareEnum hardType, string propKey, string PID_VID)
+        private string[] GetHardwareInfo(HardwareEnum hardType, string propKey, string PID_VID)
         {
             var strs = new List<string>();
             try
