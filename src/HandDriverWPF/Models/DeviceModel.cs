@@ -137,7 +137,7 @@ namespace HandDriverWPF.Models
         /// Frame assembly state is kept across timer ticks, so a frame split over two reads is
         /// still completed.
         /// </summary>
-        private List<byte> one_buff = new List<byte>();
+        private List<byte> frameBuffer = new List<byte>();
 
         /// <summary>
         /// Int32.MaxValue means the length byte has not arrived yet; it keeps the completion test
@@ -212,7 +212,7 @@ namespace HandDriverWPF.Models
 
                 // Timer ticks can overlap; the lock keeps reading, frame assembly and decoding on
                 // one thread at a time, so bytes are assembled in the order they were read.
-                lock (one_buff)
+                lock (frameBuffer)
                 {
                     int read_len = serialPort.BytesToRead;
                     byte[] read_buff = new byte[read_len];
@@ -234,12 +234,12 @@ namespace HandDriverWPF.Models
                         // tried again as a new AA start.
                         if (index == 1 && read_buff[i] != 0x55)
                         {
-                            one_buff.Clear();
+                            frameBuffer.Clear();
                             index = 0;
                             continue;
                         }
 
-                        one_buff.Add(read_buff[i]);
+                        frameBuffer.Add(read_buff[i]);
 
                         if (index == 5)
                         {
@@ -251,8 +251,8 @@ namespace HandDriverWPF.Models
                         {
                             index = 0;
                             buff_len = Int32.MaxValue;
-                            ReadBuffAnalysis(one_buff);
-                            one_buff.Clear();
+                            ReadBuffAnalysis(frameBuffer);
+                            frameBuffer.Clear();
                         }
                         else
                         {
@@ -323,28 +323,28 @@ namespace HandDriverWPF.Models
             mcu2Pc.DataLength = read_buff[5];
             // Payload length comes from byte 5; the frame was assembled to this length, so the
             // copy stays in range.
-            var rightData = new byte[mcu2Pc.DataLength];
+            var payload = new byte[mcu2Pc.DataLength];
 
-            Array.Copy(read_buff, 6, rightData, 0, rightData.Length);
+            Array.Copy(read_buff, 6, payload, 0, payload.Length);
 
             // Every payload is descrambled before any of its bytes are read.
-            decrypt(rightData, (short)rightData.Length);
+            decrypt(payload, (short)payload.Length);
 
-            if (mcu2Pc.CommandType == 0x0B)
+            if (mcu2Pc.CommandType == Pc2McuProto.CommandType.GET_DEVICE_INFO)
             {
                 // Payload byte 0 is skipped; the rest is the ASCII version text.
-                firmwareVersion = System.Text.Encoding.ASCII.GetString(rightData, 1, rightData.Length - 1);
+                firmwareVersion = System.Text.Encoding.ASCII.GetString(payload, 1, payload.Length - 1);
             }
 
-            if (mcu2Pc.CommandType == 0x09)
+            if (mcu2Pc.CommandType == Pc2McuProto.CommandType.GET_CHANNEL)
             {
-                channel = rightData[0];
+                channel = payload[0];
             }
-            if (mcu2Pc.CommandType == 0x07)
+            if (mcu2Pc.CommandType == Pc2McuProto.CommandType.LINK_STATUS)
             {
                 // Byte 0 is the link state: 0 disconnected, 1 linked. Other values leave the
                 // status as it was.
-                var link = (Int16)rightData[0];
+                var link = payload[0];
                 switch (link)
                 {
                     case 0: //没有执行过开启功能，断开
@@ -366,7 +366,7 @@ namespace HandDriverWPF.Models
                         }
                 }
                 // The serial number follows the link byte and is parsed for every link state.
-                SerialNum = System.Text.Encoding.ASCII.GetString(rightData, 1, rightData.Length - 1);
+                SerialNum = System.Text.Encoding.ASCII.GetString(payload, 1, payload.Length - 1);
 
 
                 if (string.IsNullOrEmpty(SerialNum))
@@ -384,8 +384,8 @@ namespace HandDriverWPF.Models
 
                 // Needs at least 7 characters, else Substring throws and OnRead logs it. A serial
                 // ending 1234567 gives DeviceName UDST1234567.
-                string guid = serialNum.Substring(serialNum.Length - 7, 7);
-                DeviceName = $"UDST{guid}";
+                string serialSuffix = serialNum.Substring(serialNum.Length - 7, 7);
+                DeviceName = $"UDST{serialSuffix}";
 
                 // A trailing L marks a left hand; anything else is taken as right.
                 if (DeviceName.Last() == 'L')
@@ -399,35 +399,34 @@ namespace HandDriverWPF.Models
                 }
             }
 
-            if (mcu2Pc.CommandType == 0x05)
+            if (mcu2Pc.CommandType == Pc2McuProto.CommandType.BATTERY_VOLTAGE_DATA)
             {
                 // One big-endian Int16 reading, mapped to five levels.
-                Int16[] adc_datas = new Int16[1];
-                ConvertByte2Int16Array(rightData, 0, 1, out adc_datas);
+                ConvertByte2Int16Array(payload, 0, 1, out Int16[] adc_datas);
 
                 var battery_v = adc_datas[0];
 
-                var pc = 0;
+                var batteryLevel = 0;
 
                 if (battery_v <= 2180)
                 {
-                    pc = 1;
+                    batteryLevel = 1;
                 }
                 else if (battery_v <= 2290)
                 {
-                    pc = 2;
+                    batteryLevel = 2;
                 }
                 else if (battery_v <= 2350)
                 {
-                    pc = 3;
+                    batteryLevel = 3;
                 }
                 else if (battery_v <= 2500)
                 {
-                    pc = 4;
+                    batteryLevel = 4;
                 }
                 else
                 {
-                    pc = 5;
+                    batteryLevel = 5;
                 }
 
 
@@ -435,35 +434,35 @@ namespace HandDriverWPF.Models
                 // not flicker. 2295 with last level 2 would give 3, but the raised 2310 cap keeps
                 // it at 2. last_battery starts at 0, so the first reading always uses the raised
                 // set.
-                if (pc > last_battery)
+                if (batteryLevel > last_battery)
                 {
                     if (battery_v <= 2200)
                     {
-                        pc = 1;
+                        batteryLevel = 1;
                     }
                     else if (battery_v <= 2310)
                     {
-                        pc = 2;
+                        batteryLevel = 2;
                     }
                     else if (battery_v <= 2370)
                     {
-                        pc = 3;
+                        batteryLevel = 3;
                     }
                     else if (battery_v <= 2520)
                     {
-                        pc = 4;
+                        batteryLevel = 4;
                     }
                     else
                     {
-                        pc = 5;
+                        batteryLevel = 5;
                     }
                 }
 
-                last_battery = pc;
-                _batteryType = pc;
+                last_battery = batteryLevel;
+                _batteryType = batteryLevel;
             }
 
-            if (mcu2Pc.CommandType == 0x01)
+            if (mcu2Pc.CommandType == Pc2McuProto.CommandType.ADC_IMU_16)
             {
                 // A gap over 30 ms since the previous angle frame counts as one lost packet. A
                 // fresh Stopwatch reads zero, so the first frame is never counted.
@@ -489,7 +488,7 @@ namespace HandDriverWPF.Models
 
                 // DataLength / 2 big-endian Int16 values; an odd trailing byte is ignored. They
                 // are joined as text such as 12,-5,300.
-                ConvertByte2Int16Array(rightData, 0, mcu2Pc.DataLength / 2, out mcu2Pc.AngleDatas);
+                ConvertByte2Int16Array(payload, 0, mcu2Pc.DataLength / 2, out mcu2Pc.AngleDatas);
 
                 for (int i = 0; i < mcu2Pc.AngleDatas.Length; i++)
                 {
@@ -582,9 +581,9 @@ namespace HandDriverWPF.Models
         public ErrorCode Pc2Mcu_StartReceive(byte address)
         {
             // The address argument is not used; the request always goes to address 0x01.
-            byte[] addrs = { 0x02, 0x41, 0x43};
+            byte[] payload = { 0x02, 0x41, 0x43};
 
-            return SendMessage(0x01, 0x01, addrs);
+            return SendMessage(0x01, Pc2McuProto.CommandType.ADC_IMU_16, payload);
         }
 
         /// <summary>
@@ -594,9 +593,9 @@ namespace HandDriverWPF.Models
         /// <returns></returns>
         public ErrorCode Pc2Mcu_StopReceive(byte address)
         {
-            byte[] addrs = { 0x1 };
+            byte[] payload = { 0x1 };
 
-            return SendMessage(address, Pc2McuProto.CommandType.STOP_SEND_DATA_COMMAND, addrs);
+            return SendMessage(address, Pc2McuProto.CommandType.STOP_SEND_DATA_COMMAND, payload);
         }
 
         /// <summary>
@@ -606,9 +605,9 @@ namespace HandDriverWPF.Models
         /// <returns></returns>
         public ErrorCode Pc2Mcu_GetSerialNum(byte address)
         {
-            byte[] addrs = { 0x1 };
+            byte[] payload = { 0x1 };
 
-            return SendMessage(address, Pc2McuProto.CommandType.DEVICE_SERIAL_NUM, addrs);
+            return SendMessage(address, Pc2McuProto.CommandType.DEVICE_SERIAL_NUM, payload);
         }
 
         /// <summary>
@@ -617,9 +616,9 @@ namespace HandDriverWPF.Models
         /// <returns></returns>
         public ErrorCode Pc2Mcu_GetChannel()
         {
-            byte[] addrs = { 0x1 };
+            byte[] payload = { 0x1 };
 
-            return SendMessage(0x01, Pc2McuProto.CommandType.GET_CHANNEL, addrs);
+            return SendMessage(0x01, Pc2McuProto.CommandType.GET_CHANNEL, payload);
         }
 
         /// <summary>
@@ -630,9 +629,9 @@ namespace HandDriverWPF.Models
         public ErrorCode Pc2Mcu_SetChannel(Int16 channel)
         {
             // Only the low byte is sent, so 300 becomes 44.
-            byte[] addrs = { (byte)channel };
+            byte[] payload = { (byte)channel };
 
-            return SendMessage(0x01, Pc2McuProto.CommandType.SET_CHANNEL, addrs);
+            return SendMessage(0x01, Pc2McuProto.CommandType.SET_CHANNEL, payload);
         }
 
         /// <summary>
@@ -641,9 +640,9 @@ namespace HandDriverWPF.Models
         /// <returns></returns>
         public ErrorCode Pc2Mcu_GetLinkStatus(byte address)
         {
-            byte[] addrs = { 0x1 };
+            byte[] payload = { 0x1 };
 
-            return SendMessage(address, Pc2McuProto.CommandType.LINK_STATUS, addrs);
+            return SendMessage(address, Pc2McuProto.CommandType.LINK_STATUS, payload);
         }
 
         /// <summary>
@@ -657,9 +656,9 @@ namespace HandDriverWPF.Models
         public ErrorCode Pc2Mcu_SendVibration(byte address, byte address1, byte time, byte stren)
         {
             // Payload order is address1, a zero byte, time, strength.
-            byte[] addrs = { address1, 0x0, time, stren };
+            byte[] payload = { address1, 0x0, time, stren };
 
-            return SendMessage(address, Pc2McuProto.CommandType.SHAKE_CONTROLLER_COMMAND, addrs);
+            return SendMessage(address, Pc2McuProto.CommandType.SHAKE_CONTROLLER_COMMAND, payload);
         }
 
         /// <summary>
@@ -668,9 +667,9 @@ namespace HandDriverWPF.Models
         /// <returns></returns>
         public ErrorCode Pc2Mcu_GetDeviceInfo()
         {
-            byte[] addrs = { 0x01 };
+            byte[] payload = { 0x01 };
 
-            return SendMessage(0x01, Pc2McuProto.CommandType.GET_DEVICE_INFO, addrs);
+            return SendMessage(0x01, Pc2McuProto.CommandType.GET_DEVICE_INFO, payload);
         }
 
         /// <summary>
@@ -710,9 +709,7 @@ namespace HandDriverWPF.Models
             }
             var check = Pc2McuProto.check_num(buf, buf.Length);
 
-            var temp1 = buf.Length - 1;
-
-            buf[temp1] = check;
+            buf[buf.Length - 1] = check;
 
             // Checked again because Dispose may start closing while the frame is being built.
             if (is_closing) return ErrorCode.UDE_ERROR_UNKNOW;

@@ -8,7 +8,7 @@ namespace HandDriverWPF.Models
     /// </summary>
     class Mcu2PcProto
     {
-        public byte DeviceID = 0x0A;
+        public byte DeviceID = Pc2McuProto.DeviceID.MCU;
 
         public byte Address = 0x01;
 

@@ -39,8 +39,8 @@ namespace HandDriverWPF.Services
             _logger = logger;
             // Pre-seeded so that the indexer reads and writes in Scan never meet a missing hand
             // key.
-            _devices.TryAdd(HandType.Left, (DeviceModel?)null);
-            _devices.TryAdd(HandType.Right, (DeviceModel?)null);
+            _devices.TryAdd(HandType.Left, null);
+            _devices.TryAdd(HandType.Right, null);
         }
 
         /// <summary>
@@ -52,23 +52,23 @@ namespace HandDriverWPF.Services
         {
             try
             {
-                string[] oArrDevice = GetHardwareInfo(HardwareEnum.Win32_PnPEntity, "Name");
+                string[] deviceNames = GetHardwareInfo(HardwareEnum.Win32_PnPEntity, "Name");
 
                 List<string> hardwareList = new List<string>();
-                if (oArrDevice != null)
+                if (deviceNames != null)
                 {
-                    for (int i = 0; i < oArrDevice.Length; i++)
+                    for (int i = 0; i < deviceNames.Length; i++)
                     {
                         // Only names containing "CH34" are treated as adapters. The text inside
                         // the first parentheses becomes the identifier: a name ending in "(COM5)"
                         // yields "COM5".
-                        if (oArrDevice[i].Contains("CH34"))
+                        if (deviceNames[i].Contains("CH34"))
                         {
-                            var startIndex = oArrDevice[i].IndexOf('(');
-                            var endIndex = oArrDevice[i].IndexOf(')');
+                            var startIndex = deviceNames[i].IndexOf('(');
+                            var endIndex = deviceNames[i].IndexOf(')');
                             // A matching name without '(' or ')' makes Substring throw. The outer
                             // catch then turns the whole scan into null.
-                            var targetStr = oArrDevice[i].Substring(startIndex + 1, endIndex - startIndex - 1);
+                            var targetStr = deviceNames[i].Substring(startIndex + 1, endIndex - startIndex - 1);
                             hardwareList.Add(targetStr);
                         }
                     }
@@ -239,31 +239,30 @@ namespace HandDriverWPF.Services
         /// </summary>
         private string[] GetHardwareInfo(HardwareEnum hardType, string propKey)
         {
-            List<string> strs = new List<string>();
+            List<string> values = new List<string>();
             try
             {
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from " + hardType))
                 {
-                    using var shares = searcher.Get();
-                    foreach (ManagementObject share in shares)
-                    using (share)
+                    using var devices = searcher.Get();
+                    foreach (ManagementObject device in devices)
+                    using (device)
                     {
                         // A device with no DeviceID makes ToString throw, which ends the
                         // enumeration early through the catch below.
-                        if (share.Properties[propKey].Value != null && share.Properties["DeviceID"].Value.ToString().Contains("VID_1A86&PID_7523"))
+                        if (device.Properties[propKey].Value != null && device.Properties["DeviceID"].Value.ToString().Contains("VID_1A86&PID_7523"))
                         {
-                            string str = share.Properties[propKey].Value.ToString();
-                            strs.Add(str);
+                            values.Add(device.Properties[propKey].Value.ToString());
 
                         }
                     }
                 }
-                return strs.ToArray();
+                return values.ToArray();
             }
             catch (Exception ex)
             {
                 _logger.LogError(ex.ToString());
-                return strs.ToArray();
+                return values.ToArray();
             }
         }
 
