@@ -57,19 +57,19 @@ namespace VelbeDor.Tests
             _model.SetDegreeParameter(2, BoneType.Ring2, EulerType.Pitch, ParamType.Coefficient);
             _model.SetDegreeParameter(10, BoneType.Ring2, EulerType.Pitch, ParamType.Offset);
             _model.SetDegreeParameter(0.5f, BoneType.Ring2, EulerType.Pitch, ParamType.Balance);
-            float Ring2() => _model.GetEulerAngleData1(true)[(int)BoneType.Ring2 * 2];
+            float Ring2() => _model.GetEulerAngleDataArray(true)[(int)BoneType.Ring2 * 2];
 
             Parse(Frames.Flat(bend: 100), 3);
             Assert.Equal(15f, Ring2(), 3);
             Parse(Frames.Flat(bend: 100), 3);
             Assert.Equal(22.5f, Ring2(), 3);
-            Assert.Equal(10f, _model.GetEulerAngleData1(true)[(int)BoneType.Ring1 * 2], 3);
+            Assert.Equal(10f, _model.GetEulerAngleDataArray(true)[(int)BoneType.Ring1 * 2], 3);
 
             _model.ResetDegreeParameter();
             Assert.Equal(1f, _model.GetDegreeParameter(BoneType.Ring2, EulerType.Pitch, ParamType.Balance));
             Parse(Frames.Flat(bend: 100), 3);
             Assert.Equal(10f, Ring2(), 3);
-            Assert.Equal(10f * MathF.PI / 180f, _model.GetEulerAngleData1(false)[(int)BoneType.Ring2 * 2], 4);
+            Assert.Equal(10f * MathF.PI / 180f, _model.GetEulerAngleDataArray(false)[(int)BoneType.Ring2 * 2], 4);
         }
 
         [Fact]

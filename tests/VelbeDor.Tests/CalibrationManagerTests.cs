@@ -31,7 +31,7 @@ namespace VelbeDor.Tests
             manager.SetCalibrationStatus(3);
             Assert.Equal(CalibrationStatus.Working, pair.Send(HandType.Left, Frames.Flat(bend: 560, x: 500, buttons: 0x02)));
             Assert.All(manager.GetCalibrationInfoRuntime(HandType.Left), v => Assert.Equal(0.5, v));
-            var angles = manager.GetCalibrationData1(HandType.Left);
+            var angles = manager.GetCalibrationDataArray(HandType.Left);
             Assert.Equal(45f, angles[(int)BoneType.Index2 * 2], 3);
             Assert.Equal(30f, angles[(int)BoneType.Index3 * 2], 3);
 
@@ -55,7 +55,7 @@ namespace VelbeDor.Tests
             Assert.Equal(1f, manager.GetDegreeParameter(HandType.Left, BoneType.Middle1, EulerType.Pitch, ParamType.Coefficient));
 
             pair.Send(HandType.Right, Frames.Flat(bend: 200, x: 900).With(18, 0x01));
-            Assert.Equal(40f, manager.GetCalibrationData1(HandType.Right)[(int)BoneType.Middle1 * 2], 3);
+            Assert.Equal(40f, manager.GetCalibrationDataArray(HandType.Right)[(int)BoneType.Middle1 * 2], 3);
             var input = manager.GetGloveInputData(HandType.Right);
             Assert.Equal(0f, input.joyX);
             Assert.False(input.joyButton);

@@ -9,9 +9,9 @@ namespace HandDriverWPF.Events
     {
         public GloveInputLinkEventArgs(InputData data)
         {
-            Status = data;
+            Data = data;
         }
 
-        public InputData Status { get; }
+        public InputData Data { get; }
     }
 }

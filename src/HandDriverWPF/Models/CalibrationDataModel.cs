@@ -271,7 +271,7 @@ namespace HandDriverWPF.Models
         /// 31 values: pitch and yaw of each bone in BoneType order, then Thumb1 roll (ShowData's
         /// angle arrays). Degrees, or radians when inDegrees is false.
         /// </summary>
-        public float[] GetEulerAngleData1(bool inDegrees)
+        public float[] GetEulerAngleDataArray(bool inDegrees)
         {
             var result = new float[BoneCount * 2 + 1];
             lock (_sync)

@@ -36,7 +36,7 @@ namespace HandDriverWPF.Services
 
             _deviceCalibrationDatas = new ConcurrentDictionary<HandType, CalibrationDataModel>();
             // Subscribed in the constructor because the readings are what fill the dictionary; no
-            // other code shown adds a hand.
+            // other code adds a hand.
             RegisterDeviceReadEvent();
         }
 
@@ -52,7 +52,6 @@ namespace HandDriverWPF.Services
         }
         private void OnDeviceRead(object sender, DeviceReadEventArgs e)
         {
-            string data = e.Data;
             // Readings whose sender is not a DeviceModel are dropped before any model is created.
             if (sender is not DeviceModel deviceModel) { return; }
             if (_deviceCalibrationDatas == null) { return; }
@@ -70,7 +69,7 @@ namespace HandDriverWPF.Services
             // Taken before parsing, so the event time is when the reading arrived, not when
             // parsing finished.
             var dt = DateTime.Now;
-            var calibrationStatus = deviceCalibrationData.DataParse(data, _calibrationStatus, e.SerialNum);
+            var calibrationStatus = deviceCalibrationData.DataParse(e.Data, _calibrationStatus, e.SerialNum);
             // The sender of both events is the per-hand calibration model, not the device that
             // produced the data.
             Calibration?.Invoke(deviceCalibrationData, new CalibrationEventArgs(calibrationStatus, dt));
@@ -103,11 +102,11 @@ namespace HandDriverWPF.Services
             return "";
         }
 
-        public float[]? GetCalibrationData1(HandType handType)
+        public float[]? GetCalibrationDataArray(HandType handType)
         {
             if (_deviceCalibrationDatas.ContainsKey(handType))
             {
-                return _deviceCalibrationDatas[handType]?.GetEulerAngleData1(true);
+                return _deviceCalibrationDatas[handType]?.GetEulerAngleDataArray(true);
             }
             return null;
         }
@@ -439,30 +438,30 @@ namespace HandDriverWPF.Services
             return true;
         }
 
-        public bool SetTrackpadValue(HandType hand_type, float tb_value)
+        public bool SetTrackpadValue(HandType hand_type, float trackpad_value)
         {
             if (_deviceCalibrationDatas.ContainsKey(hand_type))
             {
-                _deviceCalibrationDatas[hand_type].SetTrackpadValue(tb_value);
+                _deviceCalibrationDatas[hand_type].SetTrackpadValue(trackpad_value);
                 return true;
             }
             return false;
         }
 
-        public bool SetTrackpadValueMax(HandType hand_type, float tb_value)
+        public bool SetTrackpadValueMax(HandType hand_type, float trackpad_value)
         {
             if (_deviceCalibrationDatas.ContainsKey(hand_type))
             {
-                _deviceCalibrationDatas[hand_type].SetTrackpadValueMax(tb_value);
+                _deviceCalibrationDatas[hand_type].SetTrackpadValueMax(trackpad_value);
                 return true;
             }
             return false;
         }
-        public bool SetTrackpadOn(HandType hand_type, bool tb_on)
+        public bool SetTrackpadOn(HandType hand_type, bool trackpad_on)
         {
             if (_deviceCalibrationDatas.ContainsKey(hand_type))
             {
-                _deviceCalibrationDatas[hand_type].SetTrackpadOn(tb_on);
+                _deviceCalibrationDatas[hand_type].SetTrackpadOn(trackpad_on);
                 return true;
             }
             return false;
