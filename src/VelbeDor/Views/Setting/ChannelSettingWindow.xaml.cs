@@ -51,7 +51,7 @@ namespace VelbeDor.Views.Setting
 
         private void Exit_Btn(object sender, MouseButtonEventArgs e)
         {
-            Gird_Updated.Visibility = Visibility.Hidden;
+            Grid_Updated.Visibility = Visibility.Hidden;
             // The window is hidden, not closed, so the caller can call Init and show it again.
             this.Hide();
         }
@@ -83,7 +83,7 @@ namespace VelbeDor.Views.Setting
                 if (result != null)
                 {
                     this.Grid_SelectChannel.Visibility = Visibility.Hidden;
-                    this.Gird_Updated.Visibility = Visibility.Visible;
+                    this.Grid_Updated.Visibility = Visibility.Visible;
                 }
             }
 
@@ -98,14 +98,14 @@ namespace VelbeDor.Views.Setting
                 if (result == ErrorCode.UDE_ERROR_SUCCESS)
                 {
                     this.Grid_SelectChannel.Visibility = Visibility.Hidden;
-                    this.Gird_Updated.Visibility = Visibility.Visible;
+                    this.Grid_Updated.Visibility = Visibility.Visible;
                 }
             }
         }
 
         private void OnUpdated(object sender, RoutedEventArgs e)
         {
-            Gird_Updated.Visibility = Visibility.Hidden;
+            Grid_Updated.Visibility = Visibility.Hidden;
             this.Hide();
         }
 

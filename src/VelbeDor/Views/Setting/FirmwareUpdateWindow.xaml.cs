@@ -103,11 +103,11 @@ namespace VelbeDor.Views.Setting
         /// </summary>
         private volatile bool _passPending;
         /// <summary>
-        /// Glove_Channel_1 belongs to the left glove (row 3) and Glove_Channel_2 to the right glove
+        /// Glove_Channel_L belongs to the left glove (row 3) and Glove_Channel_R to the right glove
         /// (row 4), as last read from the glove.
         /// </summary>
-        private short Glove_Channel_1;
-        private short Glove_Channel_2;
+        private short Glove_Channel_L;
+        private short Glove_Channel_R;
 
         /// <summary>
         /// In seconds, so one hour between server checks.
@@ -326,33 +326,33 @@ namespace VelbeDor.Views.Setting
                                 // lines: channel and serial number, one skipped line, then the
                                 // firmware version. All three must be read in this order to keep the
                                 // stream in step.
-                                string? GetChannel = GlovePort[PortName].ReadLine();
+                                string? channelLine = GlovePort[PortName].ReadLine();
                                 _ = GlovePort[PortName].ReadLine();
-                                string? GetHWVersion = GlovePort[PortName].ReadLine();
-                                if (GetChannel != null && GetChannel.Contains("channel"))
+                                string? versionLine = GlovePort[PortName].ReadLine();
+                                if (channelLine != null && channelLine.Contains("channel"))
                                 {
                                     // The first reply line is comma-separated key=value pairs. Field 0
                                     // holds the channel and field 3 the serial number. A line with
                                     // fewer fields throws, and the port is skipped.
-                                    var GetMacInfo = GetChannel.Split(',');
-                                    string channel = GetMacInfo[0].Split('=')[1];
-                                    string SN = GetMacInfo[3].Split('=')[1];
+                                    var channelFields = channelLine.Split(',');
+                                    string channel = channelFields[0].Split('=')[1];
+                                    string SN = channelFields[3].Split('=')[1];
                                     // Takes 5 characters starting 6 from the end, which drops the
                                     // serial number's last character. For example, SN "ABCD1234LX"
                                     // gives "UDST1234L". Its last character 'L' sends the glove to row
                                     // 3 (left); any other character sends it to row 4 (right).
-                                    string UDST = "UDST" + SN.Substring(SN.Length - 6, 5);
+                                    string gloveName = "UDST" + SN.Substring(SN.Length - 6, 5);
 
                                     string HWVersion = string.Empty;
-                                    if (GetHWVersion != null && GetHWVersion.Contains("Version"))
+                                    if (versionLine != null && versionLine.Contains("Version"))
                                     {
-                                        HWVersion = GetHWVersion.Split(',')[0].Split(':')[1];
+                                        HWVersion = versionLine.Split(',')[0].Split(':')[1];
                                     }
-                                    if (UDST.Last() == 'L')
+                                    if (gloveName.Last() == 'L')
                                     {
                                         Glove_Port_Name_L = PortName;
-                                        Glove_Channel_1 = short.Parse(channel);
-                                        Text_Name_3.Text = $"{FindResource("FirmwareUpdate_VRName")}{UDST}";
+                                        Glove_Channel_L = short.Parse(channel);
+                                        Text_Name_3.Text = $"{FindResource("FirmwareUpdate_VRName")}{gloveName}";
                                         Text_SerialNum_3.Text = $"{FindResource("FirmwareUpdate_SerialNum")}{SN}";
                                         Text_Channel_3.Text = $"{FindResource("FirmwareUpdate_Channel")}#{channel}";
                                         Text_FirmwareVersion_3.Text = $"{FindResource("FirmwareUpdate_Version")}{HWVersion}";
@@ -382,8 +382,8 @@ namespace VelbeDor.Views.Setting
                                     else
                                     {
                                         Glove_Port_Name_R = PortName;
-                                        Glove_Channel_2 = short.Parse(channel);
-                                        Text_Name_4.Text = $"{FindResource("FirmwareUpdate_VRName")}{UDST}";
+                                        Glove_Channel_R = short.Parse(channel);
+                                        Text_Name_4.Text = $"{FindResource("FirmwareUpdate_VRName")}{gloveName}";
                                         Text_SerialNum_4.Text = $"{FindResource("FirmwareUpdate_SerialNum")}{SN}";
                                         Text_Channel_4.Text = $"{FindResource("FirmwareUpdate_Channel")}#{channel}";
                                         Text_FirmwareVersion_4.Text = $"{FindResource("FirmwareUpdate_Version")}{HWVersion}";
@@ -601,7 +601,7 @@ namespace VelbeDor.Views.Setting
         }
         private void OnBtn_Change_3(object sender, RoutedEventArgs e)
         {
-            _ChannelSettingWindow.Init(GlovePort[Glove_Port_Name_L], Glove_Channel_1);
+            _ChannelSettingWindow.Init(GlovePort[Glove_Port_Name_L], Glove_Channel_L);
             _ChannelSettingWindow.Show();
         }
         private void OnBtn_Change_4(object sender, RoutedEventArgs e)
@@ -609,7 +609,7 @@ namespace VelbeDor.Views.Setting
             // Opens the channel dialog only once a right glove port has been recorded.
             if (GlovePort.ContainsKey(Glove_Port_Name_R))
             {
-                _ChannelSettingWindow.Init(GlovePort[Glove_Port_Name_R], Glove_Channel_2);
+                _ChannelSettingWindow.Init(GlovePort[Glove_Port_Name_R], Glove_Channel_R);
                 _ChannelSettingWindow.Show();
             }
         }
@@ -622,7 +622,7 @@ namespace VelbeDor.Views.Setting
         /// <returns></returns>
         private string[] GetHardwareInfo(HardwareEnum hardType, string propKey, string PID_VID)
         {
-            var strs = new List<string>();
+            var values = new List<string>();
             try
             {
                 // The enum member's name is placed directly into the WQL query, so HardwareEnum
@@ -641,16 +641,16 @@ namespace VelbeDor.Views.Setting
                             // names carry a port are returned.
                             if (!name.Contains("Composite"))
                             {
-                                strs.Add(name);
+                                values.Add(name);
                             }
                         }
                     }
                 }
-                return strs.ToArray();
+                return values.ToArray();
             }
             catch (Exception e)
             {
-                return strs.ToArray();
+                return values.ToArray();
             }
         }
 
