@@ -62,11 +62,10 @@ namespace HandDriverWPF
         /// </summary>
         public static void RaiseOtherProcess()
         {
-            var currentPro = Process.GetCurrentProcess();
-            var pros = Process.GetProcesses();
-            var processes = Process.GetProcessesByName(currentPro.ProcessName);
+            var currentProcess = Process.GetCurrentProcess();
+            var processes = Process.GetProcessesByName(currentProcess.ProcessName);
             foreach (var process in processes)
-                if (currentPro.Id != process.Id)
+                if (currentProcess.Id != process.Id)
                 {
                     var hWnd = process.MainWindowHandle;
                     if (Win32Api.IsIconic(hWnd)) Win32Api.ShowWindowAsync(hWnd, 9);
@@ -92,9 +91,8 @@ namespace HandDriverWPF
             {
                 _host.Start();
                 //Ensure a single instance
-                var ret = false;
-                mutex = new Mutex(true, "Brirovan", out ret);
-                if (!ret)
+                mutex = new Mutex(true, "Brirovan", out bool createdNew);
+                if (!createdNew)
                 {
                     RaiseOtherProcess();
                     Shutdown();
@@ -140,21 +138,21 @@ namespace HandDriverWPF
                 }
 
 
-                AppDomain.CurrentDomain.UnhandledException += (s, z) =>
+                AppDomain.CurrentDomain.UnhandledException += (s, args) =>
                 {
-                    LogUnhandledException(z.ExceptionObject as Exception, "AppDomain.CurrentDomain.UnhandledException");
+                    LogUnhandledException(args.ExceptionObject as Exception, "AppDomain.CurrentDomain.UnhandledException");
                     // The exception may come from any thread; the window is closed on its own UI thread.
                     Dispatcher.Invoke(() => MainWindow?.Close());
                 };
 
-                Dispatcher.UnhandledException += (s, @as) =>
+                Dispatcher.UnhandledException += (s, args) =>
                 {
-                    LogUnhandledException(@as.Exception, $"AppDomain.CurrentDomain.UnhandledException");
+                    LogUnhandledException(args.Exception, "Dispatcher.UnhandledException");
                 };
 
-                TaskScheduler.UnobservedTaskException += (s, by) =>
+                TaskScheduler.UnobservedTaskException += (s, args) =>
                 {
-                    LogUnhandledException(by.Exception, "TaskScheduler.UnobservedTaskException");
+                    LogUnhandledException(args.Exception, "TaskScheduler.UnobservedTaskException");
                 };
 
                 MainWindow = _host.Services.GetRequiredService<MainWindow>();
@@ -180,12 +178,12 @@ namespace HandDriverWPF
 
         public void AddOpenVRPath()
         {
-            string list = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) +
+            string vrpathFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) +
                           "\\openvr\\openvrpaths.vrpath";
 
-            if (!System.IO.File.Exists(list)) return;
+            if (!System.IO.File.Exists(vrpathFile)) return;
 
-            string vrpath = System.IO.File.ReadAllText(list);
+            string vrpath = System.IO.File.ReadAllText(vrpathFile);
 
             JObject json = JObject.Parse(vrpath);
 
@@ -213,17 +211,17 @@ namespace HandDriverWPF
 
             vrpath = json.ToString();
 
-            System.IO.File.WriteAllText(list, vrpath);
+            System.IO.File.WriteAllText(vrpathFile, vrpath);
         }
 
         public void RemoveOpenVRPath()
         {
-            string list = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) +
+            string vrpathFile = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) +
                           "\\openvr\\openvrpaths.vrpath";
 
-            if (!System.IO.File.Exists(list)) return;
+            if (!System.IO.File.Exists(vrpathFile)) return;
 
-            string vrpath = System.IO.File.ReadAllText(list);
+            string vrpath = System.IO.File.ReadAllText(vrpathFile);
 
             JObject json = JObject.Parse(vrpath);
 
@@ -240,7 +238,7 @@ namespace HandDriverWPF
 
             vrpath = json.ToString();
 
-            System.IO.File.WriteAllText(list, vrpath);
+            System.IO.File.WriteAllText(vrpathFile, vrpath);
         }
 
         protected override async void OnExit(ExitEventArgs e)

@@ -77,7 +77,7 @@ namespace HandDriverWPF
         MenuItem? menuHandSetting = null;
         System.Timers.Timer _timer;
 
-        public MainWindow(ILogger<MainWindow> logger, CalibrationWindow calibrationWindow, SettingWindow settingWindow, HandSettingWindow handSettingWindow, FirmwareUpdateWindow firmwareUpdateWindow, ControllerWindow controllerWindow, CalibrationManager calibrationManager, IDeviceManager deviceManager, VR_Driver.Views.VRSetting.VRSettingWindow VRSettingWindow)
+        public MainWindow(ILogger<MainWindow> logger, CalibrationWindow calibrationWindow, SettingWindow settingWindow, HandSettingWindow handSettingWindow, FirmwareUpdateWindow firmwareUpdateWindow, ControllerWindow controllerWindow, CalibrationManager calibrationManager, IDeviceManager deviceManager, VR_Driver.Views.VRSetting.VRSettingWindow vrSettingWindow)
         {
             InitializeComponent();
             Version version = Assembly.GetExecutingAssembly().GetName().Version;
@@ -87,7 +87,7 @@ namespace HandDriverWPF
             _UdpClient = new UDPClient(this, _CalibrationManager);
             _CalibrationWindow = calibrationWindow;
             _ControllerWindow = controllerWindow;
-            _VRSettingWindow = VRSettingWindow;
+            _VRSettingWindow = vrSettingWindow;
             _FirmwareUpdateWindow = firmwareUpdateWindow;
             _deviceManager = deviceManager;
             _logger = logger;
@@ -547,22 +547,22 @@ namespace HandDriverWPF
             ConfigurationManager.RefreshSection("appSettings");
             if (bool.TryParse(ConfigurationManager.AppSettings["HandView"], out bool isToggled) && isToggled)
             {
-                StackPanel stackPanelSetting = new StackPanel();
-                stackPanelSetting.Orientation = System.Windows.Controls.Orientation.Horizontal;
-                TextBlock textBlockSetting = new TextBlock();
-                textBlockSetting.Text = this.FindResource("Main_List_Capture").ToString();
-                textBlockSetting.VerticalAlignment = VerticalAlignment.Center;
-                stackPanelSetting.Children.Add(textBlockSetting);
-                Image imageSetting = new Image();
+                StackPanel stackPanelHandView = new StackPanel();
+                stackPanelHandView.Orientation = System.Windows.Controls.Orientation.Horizontal;
+                TextBlock textBlockHandView = new TextBlock();
+                textBlockHandView.Text = this.FindResource("Main_List_Capture").ToString();
+                textBlockHandView.VerticalAlignment = VerticalAlignment.Center;
+                stackPanelHandView.Children.Add(textBlockHandView);
+                Image imageHandView = new Image();
                 // The menu icons come from pack resources compiled into the assembly, unlike the
                 // glove and battery icons.
-                imageSetting.Source = new BitmapImage(new Uri("pack://application:,,,/Icons/open.png", UriKind.RelativeOrAbsolute));
-                imageSetting.Width = 20;
-                imageSetting.Height = 20;
-                imageSetting.HorizontalAlignment = HorizontalAlignment.Right;
-                imageSetting.Margin = new Thickness(0, 0, -50, 0);
-                stackPanelSetting.Children.Add(imageSetting);
-                menuHandView.Header = stackPanelSetting;
+                imageHandView.Source = new BitmapImage(new Uri("pack://application:,,,/Icons/open.png", UriKind.RelativeOrAbsolute));
+                imageHandView.Width = 20;
+                imageHandView.Height = 20;
+                imageHandView.HorizontalAlignment = HorizontalAlignment.Right;
+                imageHandView.Margin = new Thickness(0, 0, -50, 0);
+                stackPanelHandView.Children.Add(imageHandView);
+                menuHandView.Header = stackPanelHandView;
             }
             else
             {
@@ -648,8 +648,7 @@ namespace HandDriverWPF
                 if (Container.Visibility == Visibility.Collapsed)
                 {
                     Container.Visibility = Visibility.Visible;
-                    bool process = container.StartAndEmbedProcess(unityProcessPath, true);
-                    if (!process)
+                    if (!container.StartAndEmbedProcess(unityProcessPath, true))
                     {
                         container = null;
                         Container.Visibility = Visibility.Collapsed;
@@ -732,7 +731,7 @@ namespace HandDriverWPF
         }
         private void menuHandSetting_Click(object sender, RoutedEventArgs e)
         {
-            _HandSettingWindow.Owner = System.Windows.Application.Current.MainWindow; ;
+            _HandSettingWindow.Owner = System.Windows.Application.Current.MainWindow;
             _HandSettingWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             _HandSettingWindow.Show();
         }
@@ -823,19 +822,19 @@ namespace HandDriverWPF
         }
         private void HandleMouseEnter(object sender, MouseEventArgs e)
         {
-            this.popup.IsOpen = true;
+            this.popup_left.IsOpen = true;
         }
         private void HandleMouseLeave(object sender, MouseEventArgs e)
         {
-            this.popup.IsOpen = false;
+            this.popup_left.IsOpen = false;
         }
         private void RightHandleMouseEnter(object sender, MouseEventArgs e)
         {
-            this.popup1.IsOpen = true;
+            this.popup_right.IsOpen = true;
         }
         private void RightHandleMouseLeave(object sender, MouseEventArgs e)
         {
-            this.popup1.IsOpen = false;
+            this.popup_right.IsOpen = false;
         }
         void AutoUpdaterOnCheckForUpdateEvent(UpdateInfoEventArgs args)
         {

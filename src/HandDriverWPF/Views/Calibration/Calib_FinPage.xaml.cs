@@ -48,12 +48,12 @@ namespace HandDriverWPF.Calibration
             // Finish and × both enable offset sending. The window is then hidden rather than
             // closed, so it can be shown again.
             OSCManager.SendOffset = true;
-            ((Window)(NavigationWindow)this.Parent).Hide();
+            ((NavigationWindow)this.Parent).Hide();
         }
         private void Exit(object sender, RoutedEventArgs e)
         {
             OSCManager.SendOffset = true;
-            ((Window)(NavigationWindow)this.Parent).Hide();
+            ((NavigationWindow)this.Parent).Hide();
         }
     }
 }

@@ -12,7 +12,7 @@ namespace HandDriverWPF.Calibration
         public Calib_MainPage()
         {
             InitializeComponent();
-            this.Loaded += Sign_Loaded;
+            this.Loaded += Page_Loaded;
         }
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace HandDriverWPF.Calibration
         /// </summary>
         private NavigationService navService;
 
-        private void Sign_Loaded(object sender, RoutedEventArgs e)
+        private void Page_Loaded(object sender, RoutedEventArgs e)
         {
             navService = NavigationService.GetNavigationService(this);
         }
@@ -53,7 +53,7 @@ namespace HandDriverWPF.Calibration
         }
         private void Exit(object sender, RoutedEventArgs e)
         {
-            ((Window)(NavigationWindow)this.Parent).Hide();
+            ((NavigationWindow)this.Parent).Hide();
         }
     }
 }
