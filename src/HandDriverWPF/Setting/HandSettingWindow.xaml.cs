@@ -219,14 +219,14 @@ namespace HandDriverWPF.Setting
             // one. The handler then rewrites the label and writes the value back to the same bone.
             // A stored coefficient outside the slider range 0–3 is coerced into the range, and the
             // coerced value is what gets written back.
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
             // On write-back the offset handler sends (int)e.NewValue, so a fractional stored
             // offset such as -12.8 is stored again as -12 just by selecting the bone.
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
+            Slider_L_Pitch_Offset.Value = pitchOffset;
             // On write-back the balance handler divides by 100 in float. The round trip through
             // float×100, double and /100 is not guaranteed to give back bit-identical values.
             // Values outside 0–1 are coerced to 0–100 first.
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_L_Thumb_2_Clicked(object sender, RoutedEventArgs e)
@@ -251,9 +251,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_L_Thumb_1_Clicked(object sender, RoutedEventArgs e)
@@ -295,27 +295,27 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
 
             // The yaw labels are filled before the yaw sliders. The slider assignment then fires
             // the yaw handler, which matches Thumb1 and writes the same values back.
             Text_L_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_L_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_L_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_L_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_L_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_L_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_L_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_L_Yaw_Offset.Value = yawOffset;
+            Slider_L_Yaw_Balance.Value = yawBalance * 100;
 
             // Roll is loaded last. Its handlers match on the roll label set just above, so the
             // write-back goes to Thumb1 roll.
             Text_L_Roll_Coefficient.Text = rollCoefficient.ToString("F1");
             Text_L_Roll_Offset.Text = $"{(int)(rollOffset)}";
             Text_L_Roll_Balance.Text = $"{(int)(rollBalance * 100)}" + "%";
-            Slider_L_Roll_Coefficient.Value = (double)(rollCoefficient);
-            Slider_L_Roll_Offset.Value = (double)(rollOffset);
-            Slider_L_Roll_Balance.Value = (double)(rollBalance * 100);
+            Slider_L_Roll_Coefficient.Value = rollCoefficient;
+            Slider_L_Roll_Offset.Value = rollOffset;
+            Slider_L_Roll_Balance.Value = rollBalance * 100;
         }
 
         public void Rb_L_Index_1_Clicked(object sender, RoutedEventArgs e)
@@ -346,9 +346,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
 
             // Yaw is written after pitch. Both axes use independent sliders and labels, so the
             // order between the two axis blocks does not matter, only label-before-slider within
@@ -356,9 +356,9 @@ namespace HandDriverWPF.Setting
             Text_L_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_L_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_L_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_L_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_L_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_L_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_L_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_L_Yaw_Offset.Value = yawOffset;
+            Slider_L_Yaw_Balance.Value = yawBalance * 100;
         }
 
         public void Rb_L_Index_2_Clicked(object sender, RoutedEventArgs e)
@@ -381,9 +381,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_L_Index_3_Clicked(object sender, RoutedEventArgs e)
@@ -406,9 +406,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_L_Middle_1_Clicked(object sender, RoutedEventArgs e)
@@ -432,9 +432,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
 
             // 查询舵机权重
             float yawCoefficient = _CalibrationManager.GetDegreeParameter(HandType.Left, BoneType.Middle1, EulerType.Yaw, ParamType.Coefficient);
@@ -444,9 +444,9 @@ namespace HandDriverWPF.Setting
             Text_L_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_L_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_L_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_L_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_L_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_L_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_L_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_L_Yaw_Offset.Value = yawOffset;
+            Slider_L_Yaw_Balance.Value = yawBalance * 100;
         }
 
         public void Rb_L_Middle_2_Clicked(object sender, RoutedEventArgs e)
@@ -468,9 +468,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_L_Middle_3_Clicked(object sender, RoutedEventArgs e)
@@ -492,9 +492,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_L_Ring_1_Clicked(object sender, RoutedEventArgs e)
@@ -522,16 +522,16 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
 
             Text_L_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_L_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_L_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_L_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_L_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_L_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_L_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_L_Yaw_Offset.Value = yawOffset;
+            Slider_L_Yaw_Balance.Value = yawBalance * 100;
         }
 
         public void Rb_L_Ring_2_Clicked(object sender, RoutedEventArgs e)
@@ -553,9 +553,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_L_Ring_3_Clicked(object sender, RoutedEventArgs e)
@@ -577,9 +577,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_L_Pinky_1_Clicked(object sender, RoutedEventArgs e)
@@ -606,16 +606,16 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
 
             Text_L_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_L_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_L_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_L_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_L_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_L_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_L_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_L_Yaw_Offset.Value = yawOffset;
+            Slider_L_Yaw_Balance.Value = yawBalance * 100;
         }
 
         public void Rb_L_Pinky_2_Clicked(object sender, RoutedEventArgs e)
@@ -637,9 +637,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_L_Pinky_3_Clicked(object sender, RoutedEventArgs e)
@@ -661,9 +661,9 @@ namespace HandDriverWPF.Setting
             Text_L_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_L_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_L_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_L_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_L_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_L_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_L_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_L_Pitch_Offset.Value = pitchOffset;
+            Slider_L_Pitch_Balance.Value = pitchBalance * 100;
         }
 
 
@@ -697,9 +697,9 @@ namespace HandDriverWPF.Setting
             // Balance is the stored fraction shown as a truncated percentage. For example, 0.5
             // becomes "50%" and the slider value 50.
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_R_Thumb_2_Clicked(object sender, RoutedEventArgs e)
@@ -721,9 +721,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_R_Thumb_1_Clicked(object sender, RoutedEventArgs e)
@@ -757,23 +757,23 @@ namespace HandDriverWPF.Setting
             // write-back into the matching Thumb1 entry.
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
 
             Text_R_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_R_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_R_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_R_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_R_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_R_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_R_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_R_Yaw_Offset.Value = yawOffset;
+            Slider_R_Yaw_Balance.Value = yawBalance * 100;
 
             Text_R_Roll_Coefficient.Text = rollCoefficient.ToString("F1");
             Text_R_Roll_Offset.Text = $"{(int)(rollOffset)}";
             Text_R_Roll_Balance.Text = $"{(int)(rollBalance * 100)}" + "%";
-            Slider_R_Roll_Coefficient.Value = (double)(rollCoefficient);
-            Slider_R_Roll_Offset.Value = (double)(rollOffset);
-            Slider_R_Roll_Balance.Value = (double)(rollBalance * 100);
+            Slider_R_Roll_Coefficient.Value = rollCoefficient;
+            Slider_R_Roll_Offset.Value = rollOffset;
+            Slider_R_Roll_Balance.Value = rollBalance * 100;
         }
 
         // INDEX
@@ -800,16 +800,16 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
 
             Text_R_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_R_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_R_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_R_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_R_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_R_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_R_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_R_Yaw_Offset.Value = yawOffset;
+            Slider_R_Yaw_Balance.Value = yawBalance * 100;
         }
 
         public void Rb_R_Index_2_Clicked(object sender, RoutedEventArgs e)
@@ -831,9 +831,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_R_Index_3_Clicked(object sender, RoutedEventArgs e)
@@ -854,9 +854,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         // Middle
@@ -879,9 +879,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
 
             // 查询舵机权重
             float yawCoefficient = _CalibrationManager.GetDegreeParameter(HandType.Right, BoneType.Middle1, EulerType.Yaw, ParamType.Coefficient);
@@ -891,9 +891,9 @@ namespace HandDriverWPF.Setting
             Text_R_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_R_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_R_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_R_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_R_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_R_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_R_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_R_Yaw_Offset.Value = yawOffset;
+            Slider_R_Yaw_Balance.Value = yawBalance * 100;
         }
 
         public void Rb_R_Middle_2_Clicked(object sender, RoutedEventArgs e)
@@ -914,9 +914,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_R_Middle_3_Clicked(object sender, RoutedEventArgs e)
@@ -937,9 +937,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         // Ring
@@ -965,16 +965,16 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
 
             Text_R_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_R_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_R_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_R_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_R_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_R_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_R_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_R_Yaw_Offset.Value = yawOffset;
+            Slider_R_Yaw_Balance.Value = yawBalance * 100;
         }
 
         public void Rb_R_Ring_2_Clicked(object sender, RoutedEventArgs e)
@@ -995,9 +995,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_R_Ring_3_Clicked(object sender, RoutedEventArgs e)
@@ -1018,9 +1018,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         // Pinky
@@ -1046,16 +1046,16 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
 
             Text_R_Yaw_Coefficient.Text = yawCoefficient.ToString("F1");
             Text_R_Yaw_Offset.Text = $"{(int)(yawOffset)}";
             Text_R_Yaw_Balance.Text = $"{(int)(yawBalance * 100)}" + "%";
-            Slider_R_Yaw_Coefficient.Value = (double)(yawCoefficient);
-            Slider_R_Yaw_Offset.Value = (double)(yawOffset);
-            Slider_R_Yaw_Balance.Value = (double)(yawBalance * 100);
+            Slider_R_Yaw_Coefficient.Value = yawCoefficient;
+            Slider_R_Yaw_Offset.Value = yawOffset;
+            Slider_R_Yaw_Balance.Value = yawBalance * 100;
         }
 
         public void Rb_R_Pinky_2_Clicked(object sender, RoutedEventArgs e)
@@ -1076,9 +1076,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
         public void Rb_R_Pinky_3_Clicked(object sender, RoutedEventArgs e)
@@ -1099,9 +1099,9 @@ namespace HandDriverWPF.Setting
             Text_R_Pitch_Coefficient.Text = pitchCoefficient.ToString("F1");
             Text_R_Pitch_Offset.Text = $"{(int)(pitchOffset)}";
             Text_R_Pitch_Balance.Text = $"{(int)(pitchBalance * 100)}" + "%";
-            Slider_R_Pitch_Coefficient.Value = (double)(pitchCoefficient);
-            Slider_R_Pitch_Offset.Value = (double)(pitchOffset);
-            Slider_R_Pitch_Balance.Value = (double)(pitchBalance * 100);
+            Slider_R_Pitch_Coefficient.Value = pitchCoefficient;
+            Slider_R_Pitch_Offset.Value = pitchOffset;
+            Slider_R_Pitch_Balance.Value = pitchBalance * 100;
         }
 
 
