@@ -71,9 +71,9 @@ namespace HandDriverWPF.Views.Controller
         /// <summary>
         /// true starts collecting range data and false stops it, so calls should come in pairs.
         /// </summary>
-        public void JoyCalibRange(bool control)
+        public void JoyCalibRange(bool start)
         {
-            if (control)
+            if (start)
             {
                 _CalibrationManager.StartCalibrationRangeData();
             }

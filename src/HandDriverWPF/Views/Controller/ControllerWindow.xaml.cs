@@ -29,7 +29,7 @@ namespace HandDriverWPF.Views.Controller
         /// Held in a field so the System.Threading.Timer stays referenced and is not collected
         /// while the window lives.
         /// </summary>
-        private Timer timer_;
+        private Timer gloveDataTimer;
 
         /// <summary>
         /// Loaded once and reused by every tick. The relative URIs resolve to the same /Icons
@@ -60,7 +60,7 @@ namespace HandDriverWPF.Views.Controller
 			// Starts at once and then fires every 16 ms (about 60 updates a second) on a
 			// thread-pool thread. It comes after the fields are assigned because the first tick
 			// can run before the constructor returns and reads _CalibrationManager.
-			timer_ = new Timer(StartGloveDataGet, null, 0, 16);
+			gloveDataTimer = new Timer(StartGloveDataGet, null, 0, 16);
 			
         }
 
@@ -73,7 +73,7 @@ namespace HandDriverWPF.Views.Controller
                 // Index 0 is the status page, made of the three ControllerPart grids, 1 is the
                 // settings page and 2 is vibration. The ListBoxItem order in the markup must
                 // match.
-                switch ((NavBar as System.Windows.Controls.ListBox).SelectedIndex)
+                switch (NavBar.SelectedIndex)
                 {
                     case 0:
                         this.ControllerPart1.Visibility = Visibility.Visible;
@@ -281,8 +281,6 @@ namespace HandDriverWPF.Views.Controller
 
                 // x and y are shared by both hands and are recomputed here for the right glove
                 // with the same 0..110 mapping.
-                x = 0;
-                y = 0;
                 x = 55 * (1 + RightGlove.joyX);
                 y = 55 * (1 - RightGlove.joyY);
                 if (ControllerPart1.Visibility == Visibility.Visible)
@@ -548,21 +546,21 @@ namespace HandDriverWPF.Views.Controller
             }
             // Progress is reset before the new timer starts, because the counter is static and
             // keeps its last value. A countdown still running from an earlier click is stopped.
-            standby = 0;
-            timer?.Dispose();
-            timer = new Timer(StartSpaceCalibCountDown, null, 0, 16);
+            countdownProgress = 0;
+            countdownTimer?.Dispose();
+            countdownTimer = new Timer(StartSpaceCalibCountDown, null, 0, 16);
         }
 
         /// <summary>
         /// Calibration progress from 0 to 1. It is static, so every ControllerWindow instance
         /// shares it.
         /// </summary>
-        private static double standby = 0;
+        private static double countdownProgress = 0;
         /// <summary>
         /// Kept in a field so the countdown can dispose it and so it stays referenced while
         /// running.
         /// </summary>
-        private Timer timer;
+        private Timer countdownTimer;
         /// <summary>
         /// Each 16 ms tick adds 0.00333, so reaching 1 takes about 301 ticks, roughly 4.8 s. The
         /// increment runs on the timer thread and the check runs on the UI thread.
@@ -570,17 +568,17 @@ namespace HandDriverWPF.Views.Controller
         private void StartSpaceCalibCountDown(object state)
         {
             //更新数据
-            standby += 0.00333;
+            countdownProgress += 0.00333;
             Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
             {
-                // Counts up from 1 to 5. For example, standby 0.5 shows 3. The 6 reached at the
-                // end is replaced by the finally in the same dispatch, so it never renders.
-                SpaceCalib.Content = (int)(standby * 5) + 1;
-                if (standby >= 1)
+                // Counts up from 1 to 5. For example, countdownProgress 0.5 shows 3. The 6 reached
+                // at the end is replaced by the finally in the same dispatch, so it never renders.
+                SpaceCalib.Content = (int)(countdownProgress * 5) + 1;
+                if (countdownProgress >= 1)
                 {
                     // Disposed first so no further ticks run. The finally restores the button
                     // label even if the stop POST throws.
-                    timer.Dispose();
+                    countdownTimer.Dispose();
                     try
                     {
                         HttpRequestHelper.Post("http://127.0.0.1:52060/functions/pose_calibration/left", "{\"start\":false}");
@@ -703,7 +701,7 @@ namespace HandDriverWPF.Views.Controller
         /// step times 5 as a percentage and the stored value is step/20. For example, step 3 shows
         /// "15%" and stores 0.15.
         /// </summary>
-        private void TriggerRateSlider_LTP_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        private void DeadZoneSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             string name = (sender as Slider).Name;
             switch (name)
@@ -732,7 +730,7 @@ namespace HandDriverWPF.Views.Controller
 		/// width over 20 steps, so a click at x 89 gives step 10, which is 50%. Changing the slider
 		/// width in the markup needs this divisor changed too.
 		/// </summary>
-		private void DeadZoneSlider_L_MouseDown(object sender, MouseButtonEventArgs e)
+		private void DeadZoneSlider_MouseDown(object sender, MouseButtonEventArgs e)
 		{
 			var slider = sender as Slider;
 			if (slider != null)
@@ -775,31 +773,30 @@ namespace HandDriverWPF.Views.Controller
             SliderArrange sliderArrange = sender as SliderArrange;
             if (sliderArrange != null)
             {
-                string name = (sender as SliderArrange).Name;
-                switch (name)
+                switch (sliderArrange.Name)
                 {
                     case "SliderArrange_LTP":
-                        _CalibrationManager?.SetTrackpadValue(Models.HandType.Left, (float)(0.1 + (float)sliderArrange.StartValue / 10f));
+                        _CalibrationManager?.SetTrackpadValue(Models.HandType.Left, (float)(0.1 + sliderArrange.StartValue / 10f));
                         this.TriggerRate_LTP.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_LTrg":
-                        _CalibrationManager?.SetTriggerValueMin(Models.HandType.Left, (float)(0.1 + (float)sliderArrange.StartValue / 10f));
+                        _CalibrationManager?.SetTriggerValueMin(Models.HandType.Left, (float)(0.1 + sliderArrange.StartValue / 10f));
                         this.TriggerRate_LTrg.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_LGrp":
-                        _CalibrationManager?.SetGrabValue(Models.HandType.Left, (float)(0.1 + (float)sliderArrange.StartValue / 10f));
+                        _CalibrationManager?.SetGrabValue(Models.HandType.Left, (float)(0.1 + sliderArrange.StartValue / 10f));
                         this.TriggerRate_LGrp.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_RTP":
-                        _CalibrationManager?.SetTrackpadValue(Models.HandType.Right, (float)(0.1 + (float)sliderArrange.StartValue / 10f));
+                        _CalibrationManager?.SetTrackpadValue(Models.HandType.Right, (float)(0.1 + sliderArrange.StartValue / 10f));
                         this.TriggerRate_RTP.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_RTrg":
-                        _CalibrationManager?.SetTriggerValueMin(Models.HandType.Right, (float)(0.1 + (float)sliderArrange.StartValue / 10f));
+                        _CalibrationManager?.SetTriggerValueMin(Models.HandType.Right, (float)(0.1 + sliderArrange.StartValue / 10f));
                         this.TriggerRate_RTrg.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_RGrp":
-                        _CalibrationManager?.SetGrabValue(Models.HandType.Right, (float)(0.1 + (float)sliderArrange.StartValue / 10f));
+                        _CalibrationManager?.SetGrabValue(Models.HandType.Right, (float)(0.1 + sliderArrange.StartValue / 10f));
                         this.TriggerRate_RGrp.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     default:
@@ -817,31 +814,30 @@ namespace HandDriverWPF.Views.Controller
             SliderArrange sliderArrange = sender as SliderArrange;
             if (sliderArrange != null)
             {
-                string name = (sender as SliderArrange).Name;
-                switch (name)
+                switch (sliderArrange.Name)
                 {
                     case "SliderArrange_LTP":
-                        _CalibrationManager?.SetTrackpadValueMax(Models.HandType.Left, (float)(0.1 + (float)sliderArrange.EndValue / 10f));
+                        _CalibrationManager?.SetTrackpadValueMax(Models.HandType.Left, (float)(0.1 + sliderArrange.EndValue / 10f));
                         this.TriggerRate_LTP.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_LTrg":
-                        _CalibrationManager?.SetTriggerValue(Models.HandType.Left, (float)(0.1 + (float)sliderArrange.EndValue / 10f));
+                        _CalibrationManager?.SetTriggerValue(Models.HandType.Left, (float)(0.1 + sliderArrange.EndValue / 10f));
                         this.TriggerRate_LTrg.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_LGrp":
-                        _CalibrationManager?.SetGrabValueMax(Models.HandType.Left, (float)(0.1 + (float)sliderArrange.EndValue / 10f));
+                        _CalibrationManager?.SetGrabValueMax(Models.HandType.Left, (float)(0.1 + sliderArrange.EndValue / 10f));
                         this.TriggerRate_LGrp.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_RTP":
-                        _CalibrationManager?.SetTrackpadValueMax(Models.HandType.Right, (float)(0.1 + (float)sliderArrange.EndValue / 10f));
+                        _CalibrationManager?.SetTrackpadValueMax(Models.HandType.Right, (float)(0.1 + sliderArrange.EndValue / 10f));
                         this.TriggerRate_RTP.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_RTrg":
-                        _CalibrationManager?.SetTriggerValue(Models.HandType.Right, (float)(0.1 + (float)sliderArrange.EndValue / 10f));
+                        _CalibrationManager?.SetTriggerValue(Models.HandType.Right, (float)(0.1 + sliderArrange.EndValue / 10f));
                         this.TriggerRate_RTrg.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     case "SliderArrange_RGrp":
-                        _CalibrationManager?.SetGrabValueMax(Models.HandType.Right, (float)(0.1 + (float)sliderArrange.EndValue / 10f));
+                        _CalibrationManager?.SetGrabValueMax(Models.HandType.Right, (float)(0.1 + sliderArrange.EndValue / 10f));
                         this.TriggerRate_RGrp.Text = (sliderArrange.StartValue + 1) * 10 + "%" + "-" + (sliderArrange.EndValue + 1) * 10 + "%";
                         break;
                     default:
