@@ -649,14 +649,14 @@ namespace HandDriverWPF.Models
         /// 设备震动
         /// </summary>
         /// <param name="address"></param>
-        /// <param name="address1"></param>
+        /// <param name="dataAddress"></param>
         /// <param name="time"></param>
         /// <param name="stren"></param>
         /// <returns></returns>
-        public ErrorCode Pc2Mcu_SendVibration(byte address, byte address1, byte time, byte stren)
+        public ErrorCode Pc2Mcu_SendVibration(byte address, byte dataAddress, byte time, byte stren)
         {
-            // Payload order is address1, a zero byte, time, strength.
-            byte[] payload = { address1, 0x0, time, stren };
+            // Payload order is dataAddress, a zero byte, time, strength.
+            byte[] payload = { dataAddress, 0x0, time, stren };
 
             return SendMessage(address, Pc2McuProto.CommandType.SHAKE_CONTROLLER_COMMAND, payload);
         }
